@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Marker type; the player's trigger code finds it and does nothing with it.
+/// </summary>
+public class CrossIndicator : MonoBehaviour
+{
+    
+}

@@ -1,0 +1,48 @@
+using Ixmerel.Common.Interfaces;
+using UnityEngine;
+
+
+namespace Ixmerel.Modules.AdManagement
+{
+    public class GoogleAdsProvider : IAdProvider
+    {
+        /// <summary>
+        /// This must equal the "google-ads" case in AdManager.InitializeProvider for this provider
+        /// to be chosen.
+        /// </summary>
+        public const string providerKey = "google-ads";
+
+        public GoogleAdsProvider()
+        {
+        }
+
+        /// <summary>
+        /// This provider does not read the settings.
+        /// </summary>
+        public void Initialize(AdSettings settings)
+        {
+        }
+
+
+        public string GetProviderFactoryKey()
+        {
+            return providerKey;
+        }
+
+
+        public void ShowBannerAd()
+        {
+            Debug.Log("Showing Google Banner Ad");
+        }
+
+        public void ShowInterstitialAd()
+        {
+            Debug.Log("Showing Google Interstitial Ad");
+        }
+
+        public void ShowRewardedAd()
+        {
+            Debug.Log("Showing Google Rewarded Ad");
+        }
+    }
+}
