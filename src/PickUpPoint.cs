@@ -53,7 +53,7 @@ public class PickUpPoint : MonoBehaviour
                 GameObject animatedFoodGO = Instantiate(GameController.Instance.AnimatedFoodPrefab, waitForCarPoint.transform.position, Quaternion.Euler(90, 0, 0));
                 FoodAnimation animatedFood = animatedFoodGO.GetComponent<FoodAnimation>();
                 animatedFood.SubscribeAnimationFinished(OnFoodPicked);
-                animatedFood.Initialize(GameController.Instance.GetFoodSprite(), waitForCarPoint.position, walkToCarPoint.position, 3f, duration: 1f);
+                animatedFood.Initialize(GameController.Instance.GetFoodSprite(), waitForCarPoint.position, walkToCarPoint.position, 3f, totalDuration: 1f);
                 animatedFood.Play();
             }
     }

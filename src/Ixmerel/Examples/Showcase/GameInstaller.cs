@@ -8,7 +8,6 @@ using Ixmerel.Modules.DataManagement;
 using Ixmerel.Modules.AdManagement;
 using Ixmerel.Modules.UI;
 using Ixmerel.Modules.Input;
-using Ixmerel.Modules.Localization;
 using Ixmerel.Modules.Modding;
 using Ixmerel.Modules.Sound;
 

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Ixmerel.Common.Interfaces
+{
+    /// <summary>
+    /// Settings of the input module; it has none yet, so it is initialized with null.
+    /// </summary>
+    public interface IInputSettings
+    {
+    }
+}

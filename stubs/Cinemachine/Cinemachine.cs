@@ -1,0 +1,4 @@
+// Stand-in for Cinemachine: the code only imports its namespace.
+namespace Cinemachine
+{
+}

@@ -1,0 +1,89 @@
+using System;
+using System.IO;
+using System.Linq;
+using Ixmerel.Common;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// Unity's static state (scene, time, input, prefs) is global.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the game as the host does, from a first start, and plays it through the host's commands.
+/// </summary>
+public static class Play
+{
+    public static GameManager Start()
+    {
+        PlayerPrefs.DeleteAll();
+        return Restart();
+    }
+
+    /// <summary>A new start that keeps the saved data.</summary>
+    public static GameManager Restart()
+    {
+        Scene.Load(true);
+        EngineLoop.RunFrame(Program.FrameSeconds);
+        return GameManager.Instance;
+    }
+
+    /// <summary>Runs host commands and returns what the game printed.</summary>
+    public static string Run(params string[] commands)
+    {
+        TextWriter console = Console.Out;
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            foreach (string command in commands) Program.Execute(command);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return output.ToString();
+    }
+
+    /// <summary>Taps outside the UI, then holds until the car stops at the finish or the time runs out.</summary>
+    public static string DriveToFinish(float seconds = 30)
+    {
+        string output = Run("tap 540 960");
+        for (float t = 0; t < seconds && GameManager.Instance.GameStateManager.GetCurrentState() == Ixmerel.Common.Interfaces.GameState.CoreGame; t += 1)
+        {
+            output += Run("hold 1");
+        }
+        return output;
+    }
+
+    public static T Find<T>(string name) where T : Component =>
+        Object.FindObjectsOfType<T>().First(c => c.name.Replace("(Clone)", "") == name);
+
+    public static PlayerCarController Car => Object.FindObjectOfType<PlayerCarController>();
+
+    public static int Gold => GameManager.Instance.DataManager.GetCurrency().Data.GetCurrencyByID(1).amount;
+
+    public static int Level => GameManager.Instance.DataManager.GetPlayerData().Data.currentLevel;
+}
+
+public static class Fields
+{
+    /// <summary>Sets a serialized field, private ones included, as the inspector would.</summary>
+    public static T Set<T>(this T target, string field, object value)
+    {
+        Field(target, field).SetValue(target, value);
+        return target;
+    }
+
+    public static object Get(this object target, string field) => Field(target, field).GetValue(target);
+
+    private static System.Reflection.FieldInfo Field(object target, string field)
+    {
+        for (Type t = target.GetType(); t != null; t = t.BaseType)
+        {
+            var info = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+            if (info != null) return info;
+        }
+        throw new MissingFieldException(field);
+    }
+}
