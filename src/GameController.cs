@@ -107,6 +107,7 @@ public class GameController : MonoBehaviour
         if(Application.isPlaying)
         {
             levelUI = FindObjectOfType<DeliveryCarLevelProgressionUI>();
+            vibrationOn = GameManager.Instance.DataManager.GetPlayerData().Data.isVibrationOn;
 
             GameManager.Instance.GameStateManager.SetCurrentState(GameState.MainMenu);
             AdmobManager.Instance.RequestAndShowBannerAd();

@@ -133,6 +133,7 @@ public class FrameworkTests
     public void SoundPlaysByIdOrNameUnlessMuted()
     {
         ISoundManager sound = Play.Start().SoundManager;
+        sound.ToggleSound(); // a first start has the sound off
         Assert.Equal("[Audio] click\n[Audio] coin\n", Output(() =>
         {
             sound.PlaySoundByID(1);

@@ -28,8 +28,21 @@ namespace Ixmerel.Modules.UI
             }
         }
 
+        /// <summary>
+        /// Toggles the sound, stores the result in the player data, and reports it unless this is the
+        /// startup sync.
+        /// </summary>
         public void OnSoundToggled(bool sendEvent = true)
         {
+            GameManager.Instance.SoundManager.ToggleSound();
+            GameManager.Instance.DataManager.GetPlayerData().Data.isSoundOn = GameManager.Instance.SoundManager.IsSoundOn();
+            GameManager.Instance.DataManager.GetPlayerData().SaveData();
+            GameManager.Instance.DataManager.GetPlayerData().RequestData();
+            if (sendEvent)
+            {
+                string state = GameManager.Instance.SoundManager.IsSoundOn() ? "true" : "false";
+                GameManager.Instance.UIManager.DispatchUIEvent(UIEventType.OnSoundButtonClicked, new string[] { state });
+            }
         }
     }
 }
