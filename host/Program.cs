@@ -129,8 +129,12 @@ public static class Program
         text.AppendLine($"state {manager.GameStateManager.GetCurrentState()}, level {manager.DataManager.GetPlayerData().Data.currentLevel}");
         if (car.PathMovement != null)
         {
-            text.AppendLine($"car at {car.transform.position}, speed {car.PathMovement.speed:0.0}, track {car.PathMovement.GetCurrentProgress():P0}");
+            Transform brakeLight = car.transform.GetChild(0), brakeEffect = car.transform.GetChild(1);
+            text.AppendLine($"car at {car.transform.position}, speed {car.PathMovement.speed:0.0}, track {car.PathMovement.GetCurrentProgress():P0}"
+                + (brakeLight.gameObject.activeSelf ? ", brake light" : "") + (car.GetComponent<TrailRenderer>().emitting ? ", skid trail" : "")
+                + (brakeEffect.gameObject.activeSelf && brakeEffect.GetComponent<ParticleSystem>().isPlaying ? ", brake particles" : ""));
         }
+        text.AppendLine($"camera at {Object.FindObjectOfType<Camera>().transform.position}");
         foreach (EnemyCarController enemy in Object.FindObjectsOfType<EnemyCarController>())
         {
             text.AppendLine($"traffic car at {enemy.transform.position}{(enemy.Crashed ? ", crashed" : "")}");
@@ -172,9 +176,10 @@ public static class Program
         Track[] tracks = Object.FindObjectsOfType<Track>();
         text.AppendLine($"Level preview: {tracks.Length} tracks, {Object.FindObjectsOfType<PickUpPoint>().Length} pick-up and {Object.FindObjectsOfType<DeliveryPoint>().Length} delivery points");
         foreach (Track track in tracks) text.AppendLine("  " + Describe(track));
-        foreach (Transform pin in Object.FindObjectsOfType<PickUpPoint>().Select(p => p.transform.Cast<Transform>().First(c => c.name == "Pin")))
+        foreach (Transform point in Object.FindObjectsOfType<PickUpPoint>().Select(p => p.transform).Concat(Object.FindObjectsOfType<DeliveryPoint>().Select(p => p.transform)))
         {
-            text.AppendLine($"  pick-up pin at {pin.position}, rotation {pin.eulerAngles}");
+            Transform pin = point.Cast<Transform>().First(c => c.name == "Pin");
+            text.AppendLine($"  {Name(point.gameObject)} pin at {pin.position}, rotation {pin.eulerAngles}");
         }
         CameraController camera = Object.FindObjectOfType<CameraController>();
         text.AppendLine($"Camera at {camera.transform.position}, player car at {camera.player.transform.position}");

@@ -104,18 +104,18 @@ public class FrameworkTests
         tracking.ProcessInterstitialAdWatched();
         tracking.ProcessBannerAdWatched();
         Assert.Equal((1, 1, 1), (tracking.totalRewardedAdsWatched, tracking.totalInterstitialAdsWatched, tracking.totalBannersShown));
-        Assert.Contains("totalUniqueLoginDays: 2", Output(tracking.LogReport));
+        Assert.Contains("totalUniqueLoginDays: 2", Play.Output(tracking.LogReport));
     }
 
     [Fact]
     public void AdManagerForwardsToTheProviderOfItsKeyAndCallsSubscribers()
     {
         GameManager manager = Play.Start();
-        Assert.Contains("Showing Google Rewarded Ad", Output(manager.AdManager.ShowRewardedAd));
+        Assert.Contains("Showing Google Rewarded Ad", Play.Output(manager.AdManager.ShowRewardedAd));
 
         AdManager unity = new AdManager();
         unity.Initialize(new AdSettings().Set("providerFactoryKey", "unknown"));
-        Assert.Equal("", Output(unity.ShowInterstitialAd));
+        Assert.Equal("", Play.Output(unity.ShowInterstitialAd));
         Assert.IsType<UnityAdsManager>(unity.Get("adProvider"));
 
         List<string> finished = new List<string>();
@@ -134,7 +134,7 @@ public class FrameworkTests
     {
         ISoundManager sound = Play.Start().SoundManager;
         sound.ToggleSound(); // a first start has the sound off
-        Assert.Equal("[Audio] click\n[Audio] coin\n", Output(() =>
+        Assert.Equal("[Audio] click\n[Audio] coin\n", Play.Output(() =>
         {
             sound.PlaySoundByID(1);
             sound.PlaySoundByName("Coin");
@@ -142,7 +142,7 @@ public class FrameworkTests
         }));
         sound.ToggleSound();
         Assert.False(sound.IsSoundOn());
-        Assert.Equal("", Output(() => sound.PlaySoundByName("Click")));
+        Assert.Equal("", Play.Output(() => sound.PlaySoundByName("Click")));
     }
 
     [Fact]
@@ -281,21 +281,5 @@ public class FrameworkTests
         Input.SetMouse(false, Scene.ScreenCenter);
         EngineLoop.RunFrame(Program.FrameSeconds);
         Assert.False(IxmerelExtensions.IsPointerOverUIObject());
-    }
-
-    private static string Output(Action action)
-    {
-        TextWriter console = Console.Out;
-        StringWriter output = new StringWriter();
-        Console.SetOut(output);
-        try
-        {
-            action();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return output.ToString();
     }
 }

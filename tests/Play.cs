@@ -29,14 +29,19 @@ public static class Play
     }
 
     /// <summary>Runs host commands and returns what the game printed.</summary>
-    public static string Run(params string[] commands)
+    public static string Run(params string[] commands) => Output(() =>
+    {
+        foreach (string command in commands) Program.Execute(command);
+    });
+
+    public static string Output(Action action)
     {
         TextWriter console = Console.Out;
         StringWriter output = new StringWriter();
         Console.SetOut(output);
         try
         {
-            foreach (string command in commands) Program.Execute(command);
+            action();
         }
         finally
         {
@@ -45,19 +50,24 @@ public static class Play
         return output.ToString();
     }
 
-    /// <summary>Taps outside the UI, then holds until the car stops at the finish or the time runs out.</summary>
-    public static string DriveToFinish(float seconds = 30)
+    public static void Frames(float seconds)
     {
-        string output = Run("tap 540 960");
-        for (float t = 0; t < seconds && GameManager.Instance.GameStateManager.GetCurrentState() == Ixmerel.Common.Interfaces.GameState.CoreGame; t += 1)
-        {
-            output += Run("hold 1");
-        }
-        return output;
+        for (float t = 0; t < seconds; t += Program.FrameSeconds) EngineLoop.RunFrame(Program.FrameSeconds);
+    }
+
+    /// <summary>Holds the screen until the condition holds; false when the time runs out first.</summary>
+    public static bool HoldUntil(Func<bool> condition, float seconds = 30)
+    {
+        Input.SetMouse(true, Scene.ScreenCenter);
+        for (float t = 0; t < seconds && !condition(); t += Program.FrameSeconds) EngineLoop.RunFrame(Program.FrameSeconds);
+        Input.SetMouse(false, Scene.ScreenCenter);
+        return condition();
     }
 
     public static T Find<T>(string name) where T : Component =>
         Object.FindObjectsOfType<T>().First(c => c.name.Replace("(Clone)", "") == name);
+
+    public static bool Shown(string name) => Object.FindObjectsOfType<Component>().Any(c => c.name.Replace("(Clone)", "") == name);
 
     public static PlayerCarController Car => Object.FindObjectOfType<PlayerCarController>();
 

@@ -46,16 +46,19 @@ namespace GoogleMobileAds.Api
         public static void Initialize(string appId) => Debug.Log("[GoogleMobileAds] Initialize " + appId);
     }
 
-    /// <summary>Runs the SDK's events on the frames after they are raised, as the SDK's main-thread dispatcher does.</summary>
+    /// <summary>The SDK's object in the scene: it runs the SDK's events on the frames after they are raised,
+    /// as the SDK's main-thread dispatcher does, and holds the shared rewarded ad.</summary>
     internal class AdEventQueue : MonoBehaviour
     {
         private static AdEventQueue queue;
         private readonly List<(int frame, Action action)> pending = new List<(int, Action)>();
+        internal RewardBasedVideoAd rewardedAd;
+
+        internal static AdEventQueue Current => queue != null ? queue : queue = new GameObject("MobileAdsEventQueue").AddComponent<AdEventQueue>();
 
         internal static void Later(string line, Action action)
         {
-            if (queue == null) queue = new GameObject("MobileAdsEventQueue").AddComponent<AdEventQueue>();
-            queue.pending.Add((Time.frameCount, () =>
+            Current.pending.Add((Time.frameCount, () =>
             {
                 Debug.Log("[GoogleMobileAds] " + line);
                 action();
@@ -139,7 +142,7 @@ namespace GoogleMobileAds.Api
 
     public class RewardBasedVideoAd : Ad
     {
-        public static RewardBasedVideoAd Instance { get; } = new RewardBasedVideoAd();
+        public static RewardBasedVideoAd Instance => AdEventQueue.Current.rewardedAd ??= new RewardBasedVideoAd();
 
         public event EventHandler<EventArgs> OnAdStarted;
         public event EventHandler<Reward> OnAdRewarded;

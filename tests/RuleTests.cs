@@ -1,0 +1,157 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using GoogleMobileAds.Api;
+using Ixmerel.Common;
+using Ixmerel.Common.Interfaces;
+using PathCreation.Examples;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+/// <summary>The rules, branches and error paths the game's jobs rest on.</summary>
+public class RuleTests
+{
+    private static GameState State => GameManager.Instance.GameStateManager.GetCurrentState();
+
+    private static List<LevelConfig> Levels => (List<LevelConfig>)GameController.Instance.Get("levels");
+
+    [Fact]
+    public void TheProgressBarSeparatesSegmentsAndFillsFromASixthToFiveSixthsThenFull()
+    {
+        GameManager manager = Play.Start();
+        DeliveryCarLevelProgressionUI bar = Object.FindObjectOfType<DeliveryCarLevelProgressionUI>();
+        LevelConfig level = ScriptableObject.CreateInstance<LevelConfig>();
+        level.pickupPoints = Enumerable.Repeat(new LevelConfig.TrackExtrasEntry(), 3).ToList();
+        List<float> progress = new List<float>();
+        manager.GameEventManager.SubscribeGameEvent(GameEventType.OnLevelProgress, data => progress.Add(float.Parse(data[0])));
+        bar.Setup(level);
+        Play.Frames(0.02f);
+        Assert.Equal(new[] { 200f, 400f }, ((Transform)bar.Get("seperatorContainer")).Cast<Transform>().Select(t => ((RectTransform)t).anchoredPosition.x));
+
+        bar.SetProgressBG(1);
+        bar.IncrementSegmentFG();
+        bar.IncrementSegmentFG();
+        Assert.Equal(0.3887f, Play.Find<Image>("PickedFill").fillAmount, 4);
+        Assert.Equal(0.6113f, Play.Find<Image>("DeliveredFill").fillAmount, 4);
+        bar.FillAllSegments();
+        Assert.Equal((1f, 1f), (Play.Find<Image>("PickedFill").fillAmount, Play.Find<Image>("DeliveredFill").fillAmount));
+        Assert.Equal(new[] { 0.3887f, 0.6113f, 1f }, progress.Select(p => (float)System.Math.Round(p, 4)));
+    }
+
+    [Theory]
+    [InlineData(10, 3f)]
+    [InlineData(16, 3.3f)]
+    [InlineData(10000, 12f)]
+    public void TrafficIsFasterPastLevelTenUpToFourTimes(int level, float speed)
+    {
+        Play.Start().DataManager.GetPlayerData().Data.currentLevel = level;
+        EnemyCarController car = Object.Instantiate(Levels[0].enemyTracks[0].enemies[0].enemyPrefab).GetComponent<EnemyCarController>();
+        Play.Frames(0.02f);
+        Assert.Equal(speed, car.GetComponent<PathFollower>().speed, 3);
+    }
+
+    [Fact]
+    public void TheCityChangesEveryFiveLevelsAndCycles()
+    {
+        var data = Play.Start().DataManager.GetPlayerData();
+        data.Data.currentLevel = 12;
+        data.RequestData();
+        Assert.Equal(("LEVEL 12", "LAKEWOOD", "NEXT CITY ON LEVEL 16"), (Play.Find<Text>("Level").text, Play.Find<Text>("City").text, Play.Find<Text>("NextCity").text));
+        data.Data.currentLevel = 21;
+        data.RequestData();
+        Assert.Equal(("SPRINGFIELD", "NEXT CITY ON LEVEL 26"), (Play.Find<Text>("City").text, Play.Find<Text>("NextCity").text));
+    }
+
+    [Fact]
+    public void LevelsPastTheLastConfigCycleOverConfigsSixToTheLast()
+    {
+        GameManager manager = Play.Start();
+        int PickUps(int level)
+        {
+            manager.DataManager.GetPlayerData().Data.currentLevel = level;
+            manager.GameStateManager.SetCurrentState(GameState.MainMenu);
+            Play.Frames(0.02f);
+            return Object.FindObjectsOfType<PickUpPoint>().Length;
+        }
+        Assert.Equal(8, Levels.Count);
+        Assert.Equal(new[] { 2, 1, 2, 1 }, new[] { 10, 11, 12, 14 }.Select(PickUps));
+    }
+
+    [Fact]
+    public void OnlyTheFirstFailurePastAThirdOfTheTrackOffersTheRetry()
+    {
+        Play.Start();
+        Play.Run("tap 540 960", "hold 2");
+        GameController.Instance.OnLevelFailed();
+        Assert.Equal(GameState.MainMenu, State);
+
+        Play.Run("tap 540 960");
+        Play.HoldUntil(() => Play.Car.PathMovement.GetCurrentProgress() > 0.35f);
+        GameController.Instance.OnLevelFailed();
+        Assert.Equal(GameState.AdBreak, State);
+        Assert.True(Play.Shown("RetryButton"));
+        GameController.Instance.OnLevelFailed();
+        Assert.Equal(GameState.MainMenu, State);
+    }
+
+    [Fact]
+    public void TheRetryCountdownTicksEachSecondAndRejectingOrNoAdEndsTheGame()
+    {
+        IUIManager ui = Play.Start().UIManager;
+        Assert.Contains("Rewarded Ad is not ready to show", Play.Output(() => ui.ShowRetryScreen(7)));
+        Assert.False(Play.Shown("RetryButton"));
+
+        Play.Run("wait 6");
+        ui.ShowRetryScreen(7);
+        Assert.Equal(("GOLD 7", "5", 1f), (Play.Find<Text>("Score").text, Play.Find<Text>("Countdown").text, Play.Find<Image>("CountdownFill").fillAmount));
+        Play.Run("wait 1.05");
+        Assert.Equal(("4", 0.8f), (Play.Find<Text>("Countdown").text, Play.Find<Image>("CountdownFill").fillAmount));
+        Assert.Contains("Retry Screen: End game", Play.Run("click RejectButton"));
+        Assert.False(Play.Shown("RetryButton"));
+        Assert.Equal(GameState.MainMenu, State);
+    }
+
+    [Fact]
+    public void TheResultScreenOffersTheAdOnlyForAPassWithAnAdLoadedAndPacesInterstitials()
+    {
+        IUIManager ui = Play.Start().UIManager;
+        ui.ShowResultScreen(1, 20, 1, true, false, false);
+        Assert.True(Play.Shown("ContinueButton") && !Play.Shown("Collect2xButton"));
+        Play.Run("click ContinueButton", "wait 6");
+
+        ui.ShowResultScreen(2, 20, 1, false, false, false);
+        Assert.Equal("LEVEL 2 FAILED", Play.Find<Text>("Score").text);
+        Assert.True(Play.Shown("ContinueButton") && !Play.Shown("Collect2xButton"));
+        Play.Run("click ContinueButton");
+        ui.ShowResultScreen(2, 20, 1, true, true, false);
+        Assert.True(Play.Shown("Collect2xButton") && Play.Shown("NoThanksButton"));
+        Assert.Contains("Skip Interstitial", Play.Run("click NoThanksButton"));
+        Assert.Equal(3, Play.Level);
+
+        ui.ShowResultScreen(3, 20, 1, true, false, false);
+        Assert.Contains("Result Screen: Show Interstitial ad", Play.Run("click NoThanksButton"));
+        Assert.Equal(3, Play.Level);
+        Assert.Contains("Ad:Interstitial:Standard:Dismiss", Play.Run("wait 0.5"));
+        Assert.Equal((4, 180), (Play.Level, Play.Gold));
+    }
+
+    [Fact]
+    public void AdRequestsWaitTheirCoolOffLoadOnceAndRetryAfterAFailure()
+    {
+        Play.Start();
+        AdmobManager ads = AdmobManager.Instance;
+        string output = Play.Output(() => typeof(AdmobManager).GetMethod("HandleRewardedAdFailedToLoad", BindingFlags.Instance | BindingFlags.NonPublic)
+            .Invoke(ads, new object[] { null, new AdFailedToLoadEventArgs { Message = "No fill" } }));
+        Assert.Contains("[ADMOB] Delaying Rewarded Ad request for 3 seconds", output);
+        Assert.Contains("[ADMOB] RequestRewardedAd", Play.Run("wait 3.1"));
+        Assert.True(ads.RewardedAdReadyToShow());
+
+        output = Play.Run("wait 2");
+        Assert.Contains("[ADSERVICE] Rewarded Ad loaded or currently loading", output);
+        Assert.DoesNotContain("RewardBasedVideoAd LoadAd", output);
+        Assert.True(ads.InterstitialAdReadyToShow());
+        Assert.Contains("[ADSERVICE] Interstitial Ad loaded or currently loading", Play.Output(() => ads.RequestInterstitialAd(0)));
+    }
+}
