@@ -117,7 +117,8 @@ public static class Program
         target?.GetComponent<IPointerClickHandler>().OnPointerClick(new PointerEventData(EventSystem.current) { position = point });
     }
 
-    private static string Name(GameObject go) => go.name.Replace("(Clone)", "");
+    /// <summary>The name without the "(Clone)" that Instantiate adds.</summary>
+    public static string Name(GameObject go) => go.name.Replace("(Clone)", "");
 
     /// <summary>The screen as text: the game state and the cars, then each canvas's active texts, images
     /// with a sprite (and their fill), buttons and toggles, and the panels' animator triggers.</summary>

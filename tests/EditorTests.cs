@@ -22,7 +22,7 @@ public class EditorTests
         Transform level = (Transform)game.Get("levelContainer");
         Assert.True(GameController.Instance == null);
         Assert.Equal(new[] { "PlayerTrack", "TrafficEastbound", "PickUpPoint", "DeliveryPoint", "CrossIndicator", "RequestTrigger" },
-            level.Cast<Transform>().Select(t => t.name.Replace("(Clone)", "")));
+            level.Cast<Transform>().Select(t => Program.Name(t.gameObject)));
         Assert.Equal(new Vector3(0, 0, -5).ToString(), Play.Car.transform.position.ToString());
         Transform preview = level.GetChild(0);
         Play.Frames(0.05f);

@@ -24,7 +24,7 @@ public class GameTests
         Assert.Equal(GameState.MainMenu, State);
         Transform canvas = GameObject.FindGameObjectWithTag("MainCanvas").transform;
         Assert.Equal(new[] { "RetryScreen", "ResultScreen", "TopPanel", "LeftPanel", "RightPanel", "BottomPanel", "FadePanel", "Popup" },
-            canvas.Cast<Transform>().Select(t => t.name.Replace("(Clone)", "")));
+            canvas.Cast<Transform>().Select(t => Program.Name(t.gameObject)));
         Assert.NotNull(canvas.GetChild(1).GetComponent<UIResultScreen>().RewardContainer.GetChild(0).GetComponent<UIRewardEntry>());
         Assert.Equal("PlayerTrack(Clone)", ((Transform)GameController.Instance.Get("levelContainer")).GetChild(0).name);
         Assert.Equal("100", Play.Find<Text>("Amount").text);

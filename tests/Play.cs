@@ -65,9 +65,9 @@ public static class Play
     }
 
     public static T Find<T>(string name) where T : Component =>
-        Object.FindObjectsOfType<T>().First(c => c.name.Replace("(Clone)", "") == name);
+        Object.FindObjectsOfType<T>().First(c => Program.Name(c.gameObject) == name);
 
-    public static bool Shown(string name) => Object.FindObjectsOfType<Component>().Any(c => c.name.Replace("(Clone)", "") == name);
+    public static bool Shown(string name) => Object.FindObjectsOfType<Component>().Any(c => Program.Name(c.gameObject) == name);
 
     public static PlayerCarController Car => Object.FindObjectOfType<PlayerCarController>();
 
@@ -81,19 +81,9 @@ public static class Fields
     /// <summary>Sets a serialized field, private ones included, as the inspector would.</summary>
     public static T Set<T>(this T target, string field, object value)
     {
-        Field(target, field).SetValue(target, value);
+        Scene.Field(target, field).SetValue(target, value);
         return target;
     }
 
-    public static object Get(this object target, string field) => Field(target, field).GetValue(target);
-
-    private static System.Reflection.FieldInfo Field(object target, string field)
-    {
-        for (Type t = target.GetType(); t != null; t = t.BaseType)
-        {
-            var info = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
-            if (info != null) return info;
-        }
-        throw new MissingFieldException(field);
-    }
+    public static object Get(this object target, string field) => Scene.Field(target, field).GetValue(target);
 }
