@@ -57,8 +57,9 @@ public static class Program
                     EngineLoop.RunFrame(FrameSeconds);
                     break;
                 case "hold":
+                    float seconds = Number(1);
                     Input.SetMouse(true, Scene.ScreenCenter);
-                    Frames(Number(1));
+                    Frames(seconds);
                     Input.SetMouse(false, Scene.ScreenCenter);
                     break;
                 case "wait":

@@ -29,6 +29,7 @@ public class GameTests
         Assert.Equal("PlayerTrack(Clone)", ((Transform)GameController.Instance.Get("levelContainer")).GetChild(0).name);
         Assert.Equal("100", Play.Find<Text>("Amount").text);
         Assert.Equal("LEVEL 1", Play.Find<Text>("Level").text);
+        Assert.Equal(0.166f, Play.Find<Image>("LevelFill").fillAmount);
         Assert.Contains("[GoogleMobileAds] BannerView LoadAd", output);
     }
 
@@ -50,7 +51,9 @@ public class GameTests
     public void HoldingSpeedsTheCarUpAndReleasingBrakesWithEffectsForASecond()
     {
         Play.Start();
-        Play.Run("tap 540 960", "hold 2");
+        Play.Run("tap 540 960", "hold", "hold x", "wait 1");
+        Assert.InRange(Play.Car.PathMovement.speed, 0.9f, 1f);
+        Play.Run("hold 2");
         PlayerCarController car = Play.Car;
         GameObject brakeLight = car.transform.GetChild(0).gameObject;
         ParticleSystem particles = car.transform.GetChild(1).GetComponent<ParticleSystem>();
@@ -105,18 +108,27 @@ public class GameTests
     }
 
     [Fact]
-    public void TheDeliveryEarnsGoldAndShowsTheReviewAndTheMoney()
+    public void EachDeliveryStopsTheCarFliesTheFoodToTheOrdererAndEarnsGoldWithAReviewAndTheMoney()
     {
-        Play.Start();
+        Play.StartAt(2);
         Play.Run("tap 540 960");
-        Assert.True(Play.HoldUntil(() => Object.FindObjectOfType<DeliveryUI>() != null));
-        int gold = GameController.Instance.CollectedGold;
-        Assert.InRange(gold, 10, 49);
-        Assert.Equal("$" + gold, Play.Find<Text>("MoneyText").text);
-        Assert.NotEqual("", Play.Find<Text>("Review").text);
+        foreach ((int order, float z) in new[] { (1, 30f), (2, 60f) })
+        {
+            Assert.True(Play.HoldUntil(() => Object.FindObjectOfType<RequestUI>() != null));
+            Sprite customer = ((Image)Object.FindObjectOfType<RequestUI>().Get("avatarImage")).sprite;
+            int before = GameController.Instance.CollectedGold;
+            Assert.True(Play.HoldUntil(() => GameController.Instance.CollectedGold > before));
+            int gold = GameController.Instance.CollectedGold - before;
+            Assert.InRange(gold, 10, 49);
+            Assert.InRange(Play.Car.PathMovement.speed, 0f, 1f);
+            Assert.Equal(order, Object.FindObjectsOfType<RequestFoodTrigger>().Count(t => t.Requested));
+            Assert.Equal(new Vector3(-3, 0, z).ToString(), Object.FindObjectOfType<FoodAnimation>().transform.position.ToString());
+            Assert.Same(customer, ((Image)Object.FindObjectsOfType<DeliveryUI>().Last().Get("avatarImage")).sprite);
+            Assert.Equal("$" + gold, Object.FindObjectsOfType<MoneyTextUI>().Last().GetComponent<Text>().text);
+            Assert.Equal(new Vector3(-3, 2, z).ToString(), Object.FindObjectsOfType<Rotate>().Last().transform.position.ToString());
+        }
         Assert.Equal(1f, Play.Find<Image>("DeliveredFill").fillAmount);
         Assert.Equal(1f, Play.Find<Image>("LevelFill").fillAmount);
-        Assert.InRange(Play.Car.PathMovement.speed, 0f, 1f);
     }
 
     [Fact]
@@ -134,9 +146,7 @@ public class GameTests
     [Fact]
     public void TwoTrafficCarsThatMeetCrash()
     {
-        Play.Start().DataManager.GetPlayerData().Data.currentLevel = 2;
-        GameManager.Instance.DataManager.GetPlayerData().SaveData();
-        Play.Restart();
+        Play.StartAt(2);
         Play.Run("tap 540 960", "wait 21");
         EnemyCarController[] cars = Object.FindObjectsOfType<EnemyCarController>();
         Assert.Equal(2, cars.Length);
@@ -155,10 +165,29 @@ public class GameTests
         Assert.Equal("5", Play.Find<Text>("Countdown").text);
         Assert.Equal("CONTINUE", Play.Find<Button>("RetryButton").transform.GetChild(0).GetComponent<Text>().text);
 
-        output = Play.Run("click RetryButton", "wait 1");
+        output = Play.Run("tap 540 700", "wait 1");
         Assert.Contains("[Firebase] LogEvent Ad_Rewarded_ExtraLife_Reward", output);
         Assert.Equal(GameState.CoreGame, State);
         Assert.True(Play.HoldUntil(() => State == GameState.GameOver));
+    }
+
+    [Fact]
+    public void ACrashBeforeAThirdOrAfterAContinueFailsTheLevelAtOnce()
+    {
+        Play.StartAt(3);
+        string output = Play.Run("tap 540 960", "wait 20");
+        Assert.DoesNotContain("Retry Screen", output);
+        Assert.Contains("[GameAnalytics] Progression Fail Level_3", output);
+        Assert.Equal(GameState.MainMenu, State);
+
+        Play.StartAt(5);
+        Play.Run("tap 540 960", "hold 8", "wait 6", "hold 9");
+        Assert.Equal(GameState.AdBreak, State);
+        output = Play.Run("tap 540 700", "wait 4");
+        Assert.Contains("Retry Screen: Continue game", output);
+        Assert.DoesNotContain("Retry Screen: Starting countdown", output);
+        Assert.Contains("[GameAnalytics] Progression Fail Level_5", output);
+        Assert.Equal(GameState.MainMenu, State);
     }
 
     [Fact]
@@ -186,7 +215,7 @@ public class GameTests
         Assert.Equal("+" + gold, Play.Find<Text>("RewardAmount").text);
         Assert.True(Play.Shown("Collect2xButton") && Play.Shown("NoThanksButton") && !Play.Shown("ContinueButton"));
 
-        string output = Play.Run("click Collect2xButton", "wait 1");
+        string output = Play.Run("tap 540 700", "wait 1");
         Assert.Equal((2, 100 + 2 * gold), (Play.Level, Play.Gold));
         Assert.Contains("[Firebase] LogEvent level_up level=1 score=" + (100 + 2 * gold), output);
         Assert.Equal(GameState.MainMenu, State);
@@ -202,8 +231,8 @@ public class GameTests
         Assert.False(manager.SoundManager.IsSoundOn());
         Assert.False(GameController.Instance.VibrationOn);
 
-        Play.Run("click SettingsButton");
-        string output = Play.Run("click SoundButton", "click VibrationButton");
+        Play.Run("tap 100 1600");
+        string output = Play.Run("tap 100 1450", "tap 100 1300");
         Assert.True(manager.SoundManager.IsSoundOn());
         Assert.True(GameController.Instance.VibrationOn);
         Assert.Contains("[GameAnalytics] Design Settings:Sound:On:Click", output);
@@ -235,12 +264,12 @@ public class GameTests
     public void TheGDPRButtonOpensThePopupWhoseToggleStoresTheConsent()
     {
         Play.Start();
-        string output = Play.Run("click SettingsButton", "click GDPRButton");
+        string output = Play.Run("tap 100 1600", "tap 100 1150");
         Assert.Contains("[GameAnalytics] Design Settings:GDPR:View:Click", output);
         Assert.Equal("PRIVACY", Play.Find<Text>("Title").text);
         Assert.True(Play.Find<Toggle>("DataCollectionToggle").isOn);
 
-        Play.Run("click DataCollectionToggle", "click OkButton");
+        Play.Run("tap 540 960", "tap 540 700");
         Assert.False(Play.Shown("DataCollectionToggle"));
         Assert.False(Play.Restart().DataManager.GetPublicAccount().Data.collectData);
     }
@@ -258,7 +287,7 @@ public class GameTests
         manager.GameEventManager.DispatchGameEvent(GameEventType.OnLevelPassed, new[] { "1", "100" });
         Assert.True(Play.Shown("NotificationIcon"));
 
-        Play.Run("click NoAdsButton", "click ShopButton", "click RestorePurchaseButton");
+        Play.Run("tap 980 1450", "tap 980 1300", "tap 980 1150");
         Assert.Equal(new[] { UIEventType.OnNoAdsButtonClicked, UIEventType.OnShopButtonClicked, UIEventType.OnRestorePurchaseButtonClicked }, received);
         Assert.False(Play.Shown("NotificationIcon"));
     }
@@ -352,9 +381,9 @@ public class GameTests
     public void TheSpeedPanelShowsAndChangesTheTrafficSpeed()
     {
         Play.Start();
-        Play.Run("click SpeedUpButton");
+        Play.Run("tap 980 470");
         Assert.Equal("3.1", Play.Find<Text>("Speed").text);
-        Play.Run("click SpeedDownButton", "click SpeedDownButton");
+        Play.Run("tap 980 190", "tap 980 190");
         Assert.Equal(2.9f, GameController.Instance.EnemySpeedOverride, 4);
         Assert.Equal("2.9", Play.Find<Text>("Speed").text);
     }

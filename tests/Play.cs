@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Ixmerel.Common;
+using Ixmerel.Common.Interfaces;
 using UnityEngine;
 using Xunit;
 using Object = UnityEngine.Object;
@@ -18,6 +19,15 @@ public static class Play
     {
         PlayerPrefs.DeleteAll();
         return Restart();
+    }
+
+    /// <summary>A first start, then the given level built as the main menu builds it.</summary>
+    public static GameManager StartAt(int level)
+    {
+        GameManager manager = Start();
+        manager.DataManager.GetPlayerData().Data.currentLevel = level;
+        manager.GameStateManager.SetCurrentState(GameState.MainMenu);
+        return manager;
     }
 
     /// <summary>A new start that keeps the saved data.</summary>

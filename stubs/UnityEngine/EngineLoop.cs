@@ -18,6 +18,7 @@ namespace UnityEngine
         private static readonly List<(MonoBehaviour owner, string method, float due)> invokes = new List<(MonoBehaviour, string, float)>();
         private static readonly List<(Object target, float due)> destroys = new List<(Object, float)>();
         private static HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
+        private static long wakeCount;
         private static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 
         /// <summary>Empties the scene and the clock, as a new start does.</summary>
@@ -44,7 +45,8 @@ namespace UnityEngine
             Time.frameCount++;
             Input.NextFrame();
 
-            foreach (MonoBehaviour b in Running().ToArray())
+            // Unity leaves the order of Start open; here scripts start in the order they woke.
+            foreach (MonoBehaviour b in Running().OrderBy(b => b.wakeOrder).ToArray())
             {
                 if (!b.started && IsRunning(b))
                 {
@@ -135,6 +137,7 @@ namespace UnityEngine
                 if (!b.awoken && !b.destroyed && Runs(b) && go.activeInHierarchy)
                 {
                     b.awoken = true;
+                    b.wakeOrder = ++wakeCount;
                     Send(b, "Awake");
                 }
             }
