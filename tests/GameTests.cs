@@ -225,6 +225,26 @@ public class GameTests
     }
 
     [Fact]
+    public void WithoutARewardedAdACrashFailsAtOnceAndTheFinishOffersContinueAlone()
+    {
+        Play.WithAds("no-fill", () =>
+        {
+            Play.Start();
+            Play.Run("tap 540 960", "hold 8", "wait 5");
+            string output = Play.Output(() => Play.HoldUntil(() => State == GameState.MainMenu, 12));
+            Assert.Contains("Retry Screen: Rewarded Ad is not ready to show", output);
+            Assert.Contains("[GameAnalytics] Progression Fail Level_1", output);
+
+            Play.Run("tap 540 960");
+            Assert.True(Play.HoldUntil(() => State == GameState.GameOver));
+            Assert.True(Play.Shown("ContinueButton") && !Play.Shown("Collect2xButton") && !Play.Shown("NoThanksButton"));
+            int gold = Play.Gold + GameController.Instance.CollectedGold;
+            Play.Run("tap 540 700", "wait 1");
+            Assert.Equal((2, gold), (Play.Level, Play.Gold));
+        });
+    }
+
+    [Fact]
     public void SettingsToggleSoundAndVibrationSaveAndReportThemAndApplyThemAtTheNextStart()
     {
         GameManager manager = Play.Start();
@@ -309,6 +329,20 @@ public class GameTests
         }
         Assert.Contains("[TRACK] TrackRewardedAdReward: Unsupported context", output);
         Assert.DoesNotContain("Ad:Rewarded", output);
+    }
+
+    [Fact]
+    public void AClickOnARewardedAdReachesBothAnalytics()
+    {
+        Play.WithAds("click", () =>
+        {
+            Play.Start();
+            Play.Run("tap 540 960", "hold 8", "wait 5");
+            Play.HoldUntil(() => State == GameState.AdBreak, 12);
+            string output = Play.Run("tap 540 700", "wait 1");
+            Assert.Contains("[GameAnalytics] Design Ad:Rewarded:ExtraLife:Click", output);
+            Assert.Contains("[Firebase] LogEvent Ad_Rewarded_ExtraLife_Click", output);
+        });
     }
 
     [Fact]

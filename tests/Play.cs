@@ -30,6 +30,20 @@ public static class Play
         return manager;
     }
 
+    /// <summary>Runs the action with the ads stand-in's setting MOBILE_ADS ("no-fill" or "click").</summary>
+    public static void WithAds(string setting, Action action)
+    {
+        Environment.SetEnvironmentVariable("MOBILE_ADS", setting);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("MOBILE_ADS", null);
+        }
+    }
+
     /// <summary>A new start that keeps the saved data.</summary>
     public static GameManager Restart()
     {

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
-using GoogleMobileAds.Api;
 using Ixmerel.Common;
 using Ixmerel.Common.Interfaces;
 using PathCreation.Examples;
@@ -140,18 +138,19 @@ public class RuleTests
     [Fact]
     public void AdRequestsWaitTheirCoolOffLoadOnceAndRetryAfterAFailure()
     {
-        Play.Start();
+        string output = "";
+        Play.WithAds("no-fill", () => output = Play.Output(() => Play.Start()) + Play.Run("wait 6.1"));
         AdmobManager ads = AdmobManager.Instance;
-        string output = Play.Output(() => typeof(AdmobManager).GetMethod("HandleRewardedAdFailedToLoad", BindingFlags.Instance | BindingFlags.NonPublic)
-            .Invoke(ads, new object[] { null, new AdFailedToLoadEventArgs { Message = "No fill" } }));
+        Assert.Contains("[ADMOB] HandleRewardedAdFailedToLoad: No fill", output);
         Assert.Contains("[ADMOB] Delaying Rewarded Ad request for 3 seconds", output);
-        Assert.Contains("[ADMOB] RequestRewardedAd", Play.Run("wait 3.1"));
-        Assert.True(ads.RewardedAdReadyToShow());
+        Assert.Contains("[ADMOB] Delaying Interstitial Ad request for 3 seconds", output);
+        Assert.Equal(6, output.Split("BannerView LoadAd").Length - 1);
+        Assert.False(ads.RewardedAdReadyToShow() || ads.InterstitialAdReadyToShow());
 
-        output = Play.Run("wait 2");
+        Assert.Contains("[ADMOB] RequestRewardedAd", Play.Run("wait 3.1"));
+        Assert.True(ads.RewardedAdReadyToShow() && ads.InterstitialAdReadyToShow());
+        output = Play.Output(() => ads.RequestRewardedAd(0));
         Assert.Contains("[ADSERVICE] Rewarded Ad loaded or currently loading", output);
-        Assert.DoesNotContain("RewardBasedVideoAd LoadAd", output);
-        Assert.True(ads.InterstitialAdReadyToShow());
-        Assert.Contains("[ADSERVICE] Interstitial Ad loaded or currently loading", Play.Output(() => ads.RequestInterstitialAd(0)));
+        Assert.DoesNotContain("LoadAd", output);
     }
 }

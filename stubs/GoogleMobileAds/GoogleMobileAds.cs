@@ -1,7 +1,9 @@
 // Stand-in for the Google Mobile Ads SDK (an ad service, not rebuilt): every load succeeds, and every event
 // is raised on a later frame, never inside the call. Show plays the ad through, one step a frame: opening,
 // then (rewarded) started and rewarded, then closed; afterwards the ad is no longer loaded. Each step
-// prints a line.
+// prints a line. The environment variable MOBILE_ADS, read at each load and show, changes this:
+// "no-fill" makes every load fail ("No fill") a second later, as a request's round trip, and "click" has the user click every shown ad (the SDK's
+// OnAdLeavingApplication after opening, before closing).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -51,14 +53,14 @@ namespace GoogleMobileAds.Api
     internal class AdEventQueue : MonoBehaviour
     {
         private static AdEventQueue queue;
-        private readonly List<(int frame, Action action)> pending = new List<(int, Action)>();
+        private readonly List<(int frame, float due, Action action)> pending = new List<(int, float, Action)>();
         internal RewardBasedVideoAd rewardedAd;
 
         internal static AdEventQueue Current => queue != null ? queue : queue = new GameObject("MobileAdsEventQueue").AddComponent<AdEventQueue>();
 
-        internal static void Later(string line, Action action)
+        internal static void Later(string line, Action action, float seconds = 0)
         {
-            Current.pending.Add((Time.frameCount, () =>
+            Current.pending.Add((Time.frameCount, Time.time + seconds, () =>
             {
                 Debug.Log("[GoogleMobileAds] " + line);
                 action();
@@ -67,7 +69,7 @@ namespace GoogleMobileAds.Api
 
         void Update()
         {
-            foreach (var entry in pending.FindAll(e => e.frame < Time.frameCount))
+            foreach (var entry in pending.FindAll(e => e.frame < Time.frameCount && e.due <= Time.time))
             {
                 pending.Remove(entry);
                 entry.action();
@@ -89,11 +91,18 @@ namespace GoogleMobileAds.Api
 
         protected Ad(string name) { this.name = name; }
 
+        private static string Setting => Environment.GetEnvironmentVariable("MOBILE_ADS");
+
         public bool IsLoaded() => loaded;
 
         protected void Load(string unitId)
         {
             Debug.Log("[GoogleMobileAds] " + name + " LoadAd " + unitId);
+            if (Setting == "no-fill")
+            {
+                AdEventQueue.Later(name + " failed to load: No fill", () => OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" }), 1);
+                return;
+            }
             AdEventQueue.Later(name + " loaded", () =>
             {
                 loaded = true;
@@ -109,7 +118,13 @@ namespace GoogleMobileAds.Api
             AdEventQueue.Later(name + " opening", () =>
             {
                 OnAdOpening?.Invoke(this, EventArgs.Empty);
-                PlayThrough(() => AdEventQueue.Later(name + " closed", () => OnAdClosed?.Invoke(this, EventArgs.Empty)));
+                Action close = () => PlayThrough(() => AdEventQueue.Later(name + " closed", () => OnAdClosed?.Invoke(this, EventArgs.Empty)));
+                if (Setting != "click") close();
+                else AdEventQueue.Later(name + " clicked", () =>
+                {
+                    OnAdLeavingApplication?.Invoke(this, EventArgs.Empty);
+                    close();
+                });
             });
         }
 
