@@ -100,7 +100,7 @@ public static class Program
         return true;
     }
 
-    private static void Frames(float seconds)
+    public static void Frames(float seconds)
     {
         for (int i = Math.Max(1, (int)Math.Round(seconds / FrameSeconds)); i > 0; i--) EngineLoop.RunFrame(FrameSeconds);
     }

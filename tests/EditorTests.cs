@@ -11,7 +11,7 @@ public class EditorTests
     {
         PlayerPrefs.DeleteAll();
         Scene.Load(false);
-        Play.Frames(0.05f);
+        Program.Frames(0.05f);
     }
 
     [Fact]
@@ -25,14 +25,14 @@ public class EditorTests
             level.Cast<Transform>().Select(t => Program.Name(t.gameObject)));
         Assert.Equal(new Vector3(0, 0, -5).ToString(), Play.Car.transform.position.ToString());
         Transform preview = level.GetChild(0);
-        Play.Frames(0.05f);
+        Program.Frames(0.05f);
         Assert.Same(preview, level.GetChild(0));
 
         game.Set("alwaysUpdate", true).Set("reset", true);
-        Play.Frames(0.02f);
+        Program.Frames(0.02f);
         Transform rebuilt = level.GetChild(0);
         Assert.NotSame(preview, rebuilt);
-        Play.Frames(0.02f);
+        Program.Frames(0.02f);
         Assert.NotSame(rebuilt, level.GetChild(0));
     }
 
@@ -82,17 +82,17 @@ public class EditorTests
         Editor();
         GameObject westbound = ((List<LevelConfig>)Object.FindObjectOfType<GameController>().Get("levels"))[1].enemyTracks[1].trackPrefab;
         Track track = Object.Instantiate(westbound).GetComponent<Track>();
-        Play.Frames(0.02f);
+        Program.Frames(0.02f);
         Assert.Equal((new Vector3(5, 0, 0).ToString(), new Vector3(-35, 0, 0).ToString(), 9),
             (track.path.bezierPath.GetPoint(0).ToString(), track.path.bezierPath.GetPoint(8).ToString(), track.path.bezierPath.NumPoints));
 
         track.transform.position += new Vector3(0, 0, 10);
-        Assert.Contains("PathRecalculated", Play.Output(() => Play.Frames(0.02f)));
+        Assert.Contains("PathRecalculated", Play.Output(() => Program.Frames(0.02f)));
         Assert.Equal(new Vector3(5, 0, 10).ToString(), track.path.bezierPath.GetPoint(0).ToString());
 
         Transform pin = (Transform)Object.FindObjectOfType<PickUpPoint>().Get("pickUpPin");
         pin.rotation = Quaternion.identity;
-        Play.Frames(0.02f);
+        Program.Frames(0.02f);
         Assert.Equal(new Vector3(90, 0, 0).ToString(), pin.eulerAngles.ToString());
     }
 }

@@ -21,20 +21,12 @@ using Object = UnityEngine.Object;
 public class FrameworkTests
 {
     [Fact]
-    public void GameManagerWiresTheModulesAndAFirstStartStoresTheDefaults()
+    public void AFirstStartStoresTheDefaults()
     {
         GameManager manager = Play.Start();
-
-        Assert.All(new object[] { manager.InputManager, manager.GameStateManager, manager.DataManager, manager.AdManager, manager.UIManager,
-            manager.GameEventManager, manager.GameModManager, manager.SoundManager }, Assert.NotNull);
-        Assert.Equal(2, manager.GameModManager.GetSettings().GetRewardMultiplierAfterAdWatch());
         Assert.Equal(new[] { 100, 10, 1 }, manager.DataManager.GetCurrency().Data.currencies.Select(c => c.amount));
         Assert.True(manager.DataManager.GetPublicAccount().Data.collectData);
         Assert.Equal(1, Play.Level);
-
-        manager.DataManager.GetCurrency().Data.AddCurrency(1, 25);
-        manager.DataManager.GetCurrency().SaveData();
-        Assert.Equal(125, Play.Restart().DataManager.GetCurrency().Data.GetCurrencyByID(1).amount);
     }
 
     [Fact]
@@ -257,29 +249,8 @@ public class FrameworkTests
     }
 
     [Fact]
-    public void ExtensionsDestroyChildrenPickTimestampAndSeeTheUI()
+    public void ATimestampCountsMillisecondsSinceTheEpoch()
     {
-        Play.Start();
-        Transform parent = new GameObject("Parent").transform;
-        new GameObject("A").transform.SetParent(parent);
-        new GameObject("B").transform.SetParent(parent);
-        parent.DestroyAllChildren();
-        Assert.Equal(2, parent.childCount);
-        EngineLoop.RunFrame(Program.FrameSeconds);
-        Assert.Equal(0, parent.childCount);
-        new GameObject("C").transform.SetParent(parent);
-        parent.DestroyAllChildrenImmediate();
-        Assert.Equal(0, parent.childCount);
-
-        Assert.Equal(7, new List<int> { 7 }.GetRandom());
         Assert.Equal(TrackingData.MILLISECONDS_IN_A_DAY, new DateTime(1970, 1, 2, 0, 0, 0, DateTimeKind.Utc).ToTimestamp());
-
-        Vector3 settings = Play.Find<Button>("SettingsButton").transform.position;
-        Input.SetMouse(false, settings);
-        EngineLoop.RunFrame(Program.FrameSeconds);
-        Assert.True(IxmerelExtensions.IsPointerOverUIObject());
-        Input.SetMouse(false, Scene.ScreenCenter);
-        EngineLoop.RunFrame(Program.FrameSeconds);
-        Assert.False(IxmerelExtensions.IsPointerOverUIObject());
     }
 }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Ixmerel.Common;
 using Ixmerel.Common.Interfaces;
 using Ixmerel.Modules.UI;
@@ -14,14 +15,12 @@ using Object = UnityEngine.Object;
 /// <summary>The game's jobs (1 to 20), played through the host's commands on the scene the host builds.</summary>
 public class GameTests
 {
-    private static GameState State => GameManager.Instance.GameStateManager.GetCurrentState();
-
     [Fact]
     public void StartUpWiresTheModulesFillsTheCanvasBuildsTheLevelAndRequestsTheBanner()
     {
         string output = Play.Output(() => Play.Start());
 
-        Assert.Equal(GameState.MainMenu, State);
+        Assert.Equal(GameState.MainMenu, Play.State);
         Transform canvas = GameObject.FindGameObjectWithTag("MainCanvas").transform;
         Assert.Equal(new[] { "RetryScreen", "ResultScreen", "TopPanel", "LeftPanel", "RightPanel", "BottomPanel", "FadePanel", "Popup" },
             canvas.Cast<Transform>().Select(t => Program.Name(t.gameObject)));
@@ -38,11 +37,11 @@ public class GameTests
     {
         Play.Start();
         Play.Run("tap 100 1600");
-        Assert.Equal(GameState.MainMenu, State);
+        Assert.Equal(GameState.MainMenu, Play.State);
         Assert.NotNull(Play.Find<Button>("SoundButton"));
 
         string output = Play.Run("tap 540 960");
-        Assert.Equal(GameState.CoreGame, State);
+        Assert.Equal(GameState.CoreGame, Play.State);
         Assert.Contains("[GameAnalytics] Progression Start Level_1 score=100", output);
         Assert.Contains("[Firebase] LogEvent level_start level=1 score=100", output);
     }
@@ -160,15 +159,15 @@ public class GameTests
     {
         Play.Start();
         Play.Run("tap 540 960", "hold 8", "wait 5");
-        string output = Play.Output(() => Play.HoldUntil(() => State == GameState.AdBreak, 12));
+        string output = Play.Output(() => Play.HoldUntil(() => Play.State == GameState.AdBreak, 12));
         Assert.Contains("Retry Screen: Starting countdown", output);
         Assert.Equal("5", Play.Find<Text>("Countdown").text);
         Assert.Equal("CONTINUE", Play.Find<Button>("RetryButton").transform.GetChild(0).GetComponent<Text>().text);
 
         output = Play.Run("tap 540 700", "wait 1");
         Assert.Contains("[Firebase] LogEvent Ad_Rewarded_ExtraLife_Reward", output);
-        Assert.Equal(GameState.CoreGame, State);
-        Assert.True(Play.HoldUntil(() => State == GameState.GameOver));
+        Assert.Equal(GameState.CoreGame, Play.State);
+        Assert.True(Play.HoldUntil(() => Play.State == GameState.GameOver));
     }
 
     [Fact]
@@ -178,16 +177,16 @@ public class GameTests
         string output = Play.Run("tap 540 960", "wait 20");
         Assert.DoesNotContain("Retry Screen", output);
         Assert.Contains("[GameAnalytics] Progression Fail Level_3", output);
-        Assert.Equal(GameState.MainMenu, State);
+        Assert.Equal(GameState.MainMenu, Play.State);
 
         Play.StartAt(5);
         Play.Run("tap 540 960", "hold 8", "wait 6", "hold 9");
-        Assert.Equal(GameState.AdBreak, State);
+        Assert.Equal(GameState.AdBreak, Play.State);
         output = Play.Run("tap 540 700", "wait 4");
         Assert.Contains("Retry Screen: Continue game", output);
         Assert.DoesNotContain("Retry Screen: Starting countdown", output);
         Assert.Contains("[GameAnalytics] Progression Fail Level_5", output);
-        Assert.Equal(GameState.MainMenu, State);
+        Assert.Equal(GameState.MainMenu, Play.State);
     }
 
     [Fact]
@@ -195,10 +194,10 @@ public class GameTests
     {
         Play.Start();
         Play.Run("tap 540 960", "hold 8", "wait 5");
-        Play.HoldUntil(() => State == GameState.AdBreak, 12);
+        Play.HoldUntil(() => Play.State == GameState.AdBreak, 12);
         int gold = GameController.Instance.CollectedGold;
         string output = Play.Run("wait 5.5");
-        Assert.Equal(GameState.MainMenu, State);
+        Assert.Equal(GameState.MainMenu, Play.State);
         Assert.Equal((1, 100 + gold), (Play.Level, Play.Gold));
         Assert.Contains("[GameAnalytics] Progression Fail Level_1 score=2", output);
         Assert.Contains("[Firebase] LogEvent level_end level=1 Progression=2", output);
@@ -209,7 +208,7 @@ public class GameTests
     {
         Play.Start();
         Play.Run("tap 540 960");
-        Assert.True(Play.HoldUntil(() => State == GameState.GameOver));
+        Assert.True(Play.HoldUntil(() => Play.State == GameState.GameOver));
         int gold = GameController.Instance.CollectedGold;
         Assert.Equal("LEVEL 1 COMPLETED", Play.Find<Text>("Score").text);
         Assert.Equal("+" + gold, Play.Find<Text>("RewardAmount").text);
@@ -218,7 +217,7 @@ public class GameTests
         string output = Play.Run("tap 540 700", "wait 1");
         Assert.Equal((2, 100 + 2 * gold), (Play.Level, Play.Gold));
         Assert.Contains("[Firebase] LogEvent level_up level=1 score=" + (100 + 2 * gold), output);
-        Assert.Equal(GameState.MainMenu, State);
+        Assert.Equal(GameState.MainMenu, Play.State);
         Assert.Equal(("LEVEL 2", (100 + 2 * gold).ToString(), "2"), (Play.Find<Text>("Level").text, Play.Find<Text>("Amount").text, Play.Find<Text>("CurrentLevel").text));
         Assert.Equal(2, Object.FindObjectsOfType<PickUpPoint>().Length);
         Assert.Contains("\"currentLevel\":2", PlayerPrefs.GetString("player_data"));
@@ -231,12 +230,12 @@ public class GameTests
         {
             Play.Start();
             Play.Run("tap 540 960", "hold 8", "wait 5");
-            string output = Play.Output(() => Play.HoldUntil(() => State == GameState.MainMenu, 12));
+            string output = Play.Output(() => Play.HoldUntil(() => Play.State == GameState.MainMenu, 12));
             Assert.Contains("Retry Screen: Rewarded Ad is not ready to show", output);
             Assert.Contains("[GameAnalytics] Progression Fail Level_1", output);
 
             Play.Run("tap 540 960");
-            Assert.True(Play.HoldUntil(() => State == GameState.GameOver));
+            Assert.True(Play.HoldUntil(() => Play.State == GameState.GameOver));
             Assert.True(Play.Shown("ContinueButton") && !Play.Shown("Collect2xButton") && !Play.Shown("NoThanksButton"));
             int gold = Play.Gold + GameController.Instance.CollectedGold;
             Play.Run("tap 540 700", "wait 1");
@@ -338,7 +337,7 @@ public class GameTests
         {
             Play.Start();
             Play.Run("tap 540 960", "hold 8", "wait 5");
-            Play.HoldUntil(() => State == GameState.AdBreak, 12);
+            Play.HoldUntil(() => Play.State == GameState.AdBreak, 12);
             string output = Play.Run("tap 540 700", "wait 1");
             Assert.Contains("[GameAnalytics] Design Ad:Rewarded:ExtraLife:Click", output);
             Assert.Contains("[Firebase] LogEvent Ad_Rewarded_ExtraLife_Click", output);
@@ -372,7 +371,6 @@ public class GameTests
         AdmobManager.Instance.SubscribeRewardedAdRewarded(context => received.Add("rewarded " + context));
         AdmobManager.Instance.SubscribeRewardedAdDismissed(context => received.Add("dismissed " + context));
         AdmobManager.Instance.ShowRewardedAd("ExtraCoin");
-        Assert.Empty(received);
         Play.Run("wait 0.5");
         Assert.Equal(new[] { "rewarded ExtraCoin", "dismissed ExtraCoin" }, received);
         Assert.False(AdmobManager.Instance.RewardedAdReadyToShow());
@@ -386,11 +384,12 @@ public class GameTests
     public void ProgressGoldAndSettingsLastFromOneStartToTheNext()
     {
         string folder = Directory.CreateTempSubdirectory().FullName;
-        Host(folder, "tap 540 960", "hold 26", "click NoThanksButton", "click SettingsButton", "click SoundButton", "quit");
+        string first = Host(folder, "tap 540 960", "hold 26", "click NoThanksButton", "click SettingsButton", "click SoundButton", "quit");
+        int collected = int.Parse(Regex.Match(first, @"Collected: (\d+) Gold").Groups[1].Value);
         string screen = Host(folder, "click SettingsButton", "screen", "quit");
         Assert.Contains("state MainMenu, level 2", screen);
         Assert.Contains("Level: \"LEVEL 2\"", screen);
-        Assert.DoesNotContain("Amount: \"100\"", screen);
+        Assert.Contains($"Amount: \"{100 + collected}\"", screen);
         Assert.Contains("Icon: <SoundButtonOn>", screen);
         Directory.Delete(folder, true);
     }

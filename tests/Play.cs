@@ -74,11 +74,6 @@ public static class Play
         return output.ToString();
     }
 
-    public static void Frames(float seconds)
-    {
-        for (float t = 0; t < seconds; t += Program.FrameSeconds) EngineLoop.RunFrame(Program.FrameSeconds);
-    }
-
     /// <summary>Holds the screen until the condition holds; false when the time runs out first.</summary>
     public static bool HoldUntil(Func<bool> condition, float seconds = 30)
     {
@@ -96,6 +91,8 @@ public static class Play
     public static PlayerCarController Car => Object.FindObjectOfType<PlayerCarController>();
 
     public static int Gold => GameManager.Instance.DataManager.GetCurrency().Data.GetCurrencyByID(1).amount;
+
+    public static GameState State => GameManager.Instance.GameStateManager.GetCurrentState();
 
     public static int Level => GameManager.Instance.DataManager.GetPlayerData().Data.currentLevel;
 }

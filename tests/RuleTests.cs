@@ -11,8 +11,6 @@ using Object = UnityEngine.Object;
 /// <summary>The rules, branches and error paths the game's jobs rest on.</summary>
 public class RuleTests
 {
-    private static GameState State => GameManager.Instance.GameStateManager.GetCurrentState();
-
     private static List<LevelConfig> Levels => (List<LevelConfig>)GameController.Instance.Get("levels");
 
     [Fact]
@@ -25,7 +23,7 @@ public class RuleTests
         List<float> progress = new List<float>();
         manager.GameEventManager.SubscribeGameEvent(GameEventType.OnLevelProgress, data => progress.Add(float.Parse(data[0])));
         bar.Setup(level);
-        Play.Frames(0.02f);
+        Program.Frames(0.02f);
         Assert.Equal(new[] { 200f, 400f }, ((Transform)bar.Get("seperatorContainer")).Cast<Transform>().Select(t => ((RectTransform)t).anchoredPosition.x));
 
         bar.SetProgressBG(1);
@@ -46,7 +44,7 @@ public class RuleTests
     {
         Play.Start().DataManager.GetPlayerData().Data.currentLevel = level;
         EnemyCarController car = Object.Instantiate(Levels[0].enemyTracks[0].enemies[0].enemyPrefab).GetComponent<EnemyCarController>();
-        Play.Frames(0.02f);
+        Program.Frames(0.02f);
         Assert.Equal(speed, car.GetComponent<PathFollower>().speed, 3);
     }
 
@@ -70,7 +68,7 @@ public class RuleTests
         {
             manager.DataManager.GetPlayerData().Data.currentLevel = level;
             manager.GameStateManager.SetCurrentState(GameState.MainMenu);
-            Play.Frames(0.02f);
+            Program.Frames(0.02f);
             return Object.FindObjectsOfType<PickUpPoint>().Length;
         }
         Assert.Equal(8, Levels.Count);
@@ -83,15 +81,15 @@ public class RuleTests
         Play.Start();
         Play.Run("tap 540 960", "hold 2");
         GameController.Instance.OnLevelFailed();
-        Assert.Equal(GameState.MainMenu, State);
+        Assert.Equal(GameState.MainMenu, Play.State);
 
         Play.Run("tap 540 960");
         Play.HoldUntil(() => Play.Car.PathMovement.GetCurrentProgress() > 0.35f);
         GameController.Instance.OnLevelFailed();
-        Assert.Equal(GameState.AdBreak, State);
+        Assert.Equal(GameState.AdBreak, Play.State);
         Assert.True(Play.Shown("RetryButton"));
         GameController.Instance.OnLevelFailed();
-        Assert.Equal(GameState.MainMenu, State);
+        Assert.Equal(GameState.MainMenu, Play.State);
     }
 
     [Fact]
@@ -108,7 +106,7 @@ public class RuleTests
         Assert.Equal(("4", 0.8f), (Play.Find<Text>("Countdown").text, Play.Find<Image>("CountdownFill").fillAmount));
         Assert.Contains("Retry Screen: End game", Play.Run("click RejectButton"));
         Assert.False(Play.Shown("RetryButton"));
-        Assert.Equal(GameState.MainMenu, State);
+        Assert.Equal(GameState.MainMenu, Play.State);
     }
 
     [Fact]

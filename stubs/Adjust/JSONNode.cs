@@ -1,5 +1,5 @@
 // Stand-in for the Adjust SDK's JSON node base types, which src/com/adjust/sdk/JSONArray.cs derives from:
-// the virtual members that JSONArray overrides, the lazy creator it returns, and the binary tags.
+// the virtual members that JSONArray overrides, the lazy creator it returns, and the binary tag it writes.
 using System.Collections.Generic;
 using System.IO;
 
@@ -7,9 +7,7 @@ namespace com.adjust.sdk
 {
     public enum JSONBinaryTag
     {
-        Array = 1,
-        Class = 2,
-        Value = 3
+        Array = 1
     }
 
     public class JSONNode
@@ -29,9 +27,7 @@ namespace com.adjust.sdk
     /// <summary>Stands for a missing element of its parent node.</summary>
     public class JSONLazyCreator : JSONNode
     {
-        private readonly JSONNode m_Node;
-
-        public JSONLazyCreator(JSONNode aNode) { m_Node = aNode; }
+        public JSONLazyCreator(JSONNode aNode) { }
 
         public override string ToString() => "";
     }

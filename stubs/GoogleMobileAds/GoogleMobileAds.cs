@@ -24,11 +24,7 @@ namespace GoogleMobileAds.Api
         public string Message { get; set; }
     }
 
-    public class Reward : EventArgs
-    {
-        public string Type { get; set; }
-        public double Amount { get; set; }
-    }
+    public class Reward : EventArgs { }
 
     public class CustomNativeEventArgs : EventArgs { }
 
@@ -171,7 +167,7 @@ namespace GoogleMobileAds.Api
             OnAdStarted?.Invoke(this, EventArgs.Empty);
             AdEventQueue.Later("RewardBasedVideoAd rewarded", () =>
             {
-                OnAdRewarded?.Invoke(this, new Reward { Type = "coins", Amount = 1 });
+                OnAdRewarded?.Invoke(this, new Reward());
                 then();
             });
         });

@@ -13,11 +13,7 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
-        public bool isPlaying { get; private set; }
-
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
+        public void Stop() { }
         public void PlayOneShot(AudioClip clip) => Debug.Log("[Audio] " + clip?.name);
     }
 
@@ -62,7 +58,6 @@ namespace UnityEngine
         public Vector3 velocity;
         public Vector3 angularVelocity;
         public bool isKinematic;
-        public float mass = 1f;
 
         /// <summary>A force applied for one fixed step (0.02 s), falling off with distance.</summary>
         public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius)
@@ -71,7 +66,7 @@ namespace UnityEngine
             float distance = offset.magnitude;
             if (isKinematic || distance > explosionRadius) return;
             Vector3 direction = distance > 0 ? offset / distance : Vector3.up;
-            velocity += direction * (explosionForce * (1 - distance / explosionRadius) * 0.02f / mass);
+            velocity += direction * (explosionForce * (1 - distance / explosionRadius) * 0.02f);
         }
     }
 
@@ -117,20 +112,6 @@ namespace UnityEngine
             }
             return (new Vector3(corners.Min(c => c.x), corners.Min(c => c.y), corners.Min(c => c.z)),
                 new Vector3(corners.Max(c => c.x), corners.Max(c => c.y), corners.Max(c => c.z)));
-        }
-    }
-
-    public class SphereCollider : Collider
-    {
-        public Vector3 center;
-        public float radius = 0.5f;
-
-        internal override (Vector3 min, Vector3 max) Bounds()
-        {
-            Vector3 scale = transform.lossyScale;
-            float r = radius * Math.Max(Math.Abs(scale.x), Math.Max(Math.Abs(scale.y), Math.Abs(scale.z)));
-            Vector3 c = transform.TransformPoint(center);
-            return (c - Vector3.one * r, c + Vector3.one * r);
         }
     }
 

@@ -170,7 +170,6 @@ namespace UnityEngine.Events
         private UnityAction calls;
 
         public void AddListener(UnityAction call) => calls += call;
-        public void RemoveListener(UnityAction call) => calls -= call;
 
         public void Invoke()
         {
@@ -185,7 +184,6 @@ namespace UnityEngine.Events
         private UnityAction<T0> calls;
 
         public void AddListener(UnityAction<T0> call) => calls += call;
-        public void RemoveListener(UnityAction<T0> call) => calls -= call;
 
         public void Invoke(T0 arg0)
         {

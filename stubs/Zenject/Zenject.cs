@@ -20,8 +20,6 @@ namespace Zenject
 
         public BindInfo BindInterfacesAndSelfTo<T>() => new BindInfo(this, typeof(T).GetInterfaces().Append(typeof(T)).ToArray(), typeof(T));
 
-        public T Resolve<T>() => (T)Resolve(typeof(T));
-
         public object Resolve(Type contract)
         {
             if (!bindings.TryGetValue(contract, out Func<object> provider))
