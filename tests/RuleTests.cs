@@ -63,16 +63,14 @@ public class RuleTests
     [Fact]
     public void LevelsPastTheLastConfigCycleOverConfigsSixToTheLast()
     {
-        GameManager manager = Play.Start();
         int PickUps(int level)
         {
-            manager.DataManager.GetPlayerData().Data.currentLevel = level;
-            manager.GameStateManager.SetCurrentState(GameState.MainMenu);
+            Play.StartAt(level);
             Program.Frames(0.02f);
             return Object.FindObjectsOfType<PickUpPoint>().Length;
         }
-        Assert.Equal(8, Levels.Count);
         Assert.Equal(new[] { 2, 1, 2, 1 }, new[] { 10, 11, 12, 14 }.Select(PickUps));
+        Assert.Equal(8, Levels.Count);
     }
 
     [Fact]

@@ -2,8 +2,8 @@
 // is raised on a later frame, never inside the call. Show plays the ad through, one step a frame: opening,
 // then (rewarded) started and rewarded, then closed; afterwards the ad is no longer loaded. Each step
 // prints a line. The environment variable MOBILE_ADS, read at each load and show, changes this:
-// "no-fill" makes every load fail ("No fill") a second later, as a request's round trip, and "click" has the user click every shown ad (the SDK's
-// OnAdLeavingApplication after opening, before closing).
+// "no-fill" makes every load fail ("No fill") a second later, as a request's round trip, and "click" has
+// the user click every shown ad (the SDK's OnAdLeavingApplication after opening, before closing).
 using System;
 using System.Collections.Generic;
 using UnityEngine;

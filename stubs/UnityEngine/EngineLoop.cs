@@ -86,7 +86,7 @@ namespace UnityEngine
         // While not playing (the editor), only [ExecuteInEditMode] scripts get messages.
         private static bool Runs(MonoBehaviour b) => Application.isPlaying || b.GetType().IsDefined(typeof(ExecuteInEditMode), true);
 
-        private static bool IsRunning(MonoBehaviour b) => !b.destroyed && b.awoken && b.enabled && b.gameObject.activeInHierarchy && Runs(b);
+        private static bool IsRunning(MonoBehaviour b) => !b.destroyed && b.wakeOrder > 0 && b.enabled && b.gameObject.activeInHierarchy && Runs(b);
 
         private static IEnumerable<MonoBehaviour> Running() => objects.ToArray().SelectMany(g => g.components.ToArray()).OfType<MonoBehaviour>().Where(IsRunning);
 
@@ -134,9 +134,8 @@ namespace UnityEngine
             if (!go.activeInHierarchy) return;
             foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().ToArray())
             {
-                if (!b.awoken && !b.destroyed && Runs(b) && go.activeInHierarchy)
+                if (b.wakeOrder == 0 && !b.destroyed && Runs(b) && go.activeInHierarchy)
                 {
-                    b.awoken = true;
                     b.wakeOrder = ++wakeCount;
                     Send(b, "Awake");
                 }

@@ -134,7 +134,7 @@ namespace UnityEngine
 
     public class MonoBehaviour : Behaviour
     {
-        internal bool awoken;
+        /// <summary>0 until Awake; then the script's place in the order of waking.</summary>
         internal long wakeOrder;
         internal bool started;
 
