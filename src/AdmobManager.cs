@@ -236,7 +236,7 @@ public class AdmobManager : GenericSingletonClass<AdmobManager> {
 
     /// <summary>
     /// Every call sends a new load request, but the banner view and its handlers are created only
-    /// once.
+    /// when there is none.
     /// </summary>
     public void RequestAndShowBannerAd()
     {
@@ -264,14 +264,14 @@ public class AdmobManager : GenericSingletonClass<AdmobManager> {
     }
 
     /// <summary>
-    /// The field still holds the destroyed view, so a later RequestAndShowBannerAd loads into it
-    /// and does not create a new one.
+    /// The field is cleared, so a later RequestAndShowBannerAd creates a new view.
     /// </summary>
     public void DestroyBannerAd()
     {
         if (bannerAd != null)
         {
             bannerAd.Destroy();
+            bannerAd = null;
         }
     }
 

@@ -22,6 +22,10 @@ public class EnemyCarController : MonoBehaviour
         Destroy(GetComponent<PathCreation.Examples.PathFollower>());
         GetComponent<Rigidbody>().isKinematic = false;
         GetComponent<Rigidbody>().AddExplosionForce(100, hitMomentumCenter, 10);
+        if (GameManager.Instance.SoundManager.IsSoundOn())
+        {
+            crashSound.Play();
+        }
         // Destroyed two seconds after the crash, which leaves time for the explosion force to play
         // out.
         Destroy(gameObject, 2f);

@@ -288,7 +288,9 @@ public class GameController : MonoBehaviour
         pathFollower.GotoStart();
 
         // Enemies are not created here; Update starts these entries once the state becomes
-        // CoreGame, so each createDelay counts from the first tap.
+        // CoreGame, so each createDelay counts from the first tap. Spawns still waiting from the
+        // previous level are stopped.
+        StopAllCoroutines();
         spawnEntries = new List<SpawnEntry>();
         foreach (LevelConfig.EnemyTrackEntry enemyTrackEntry in currentLevel.enemyTracks)
         {

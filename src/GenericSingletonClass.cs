@@ -30,12 +30,13 @@ public class GenericSingletonClass<T> : MonoBehaviour where T : Component
     }
 
     /// <summary>
-    /// The first instance survives scene loads; later duplicates destroy their whole GameObject.
-    /// Subclasses overriding Awake must call base.Awake to keep this.
+    /// The first instance survives scene loads; later duplicates destroy their whole GameObject. An
+    /// Instance lookup before Awake may already have stored this object. Subclasses overriding
+    /// Awake must call base.Awake to keep this.
     /// </summary>
     public virtual void Awake()
     {
-        if (instance == null)
+        if (instance == null || instance == this)
         {
             instance = this as T;
             DontDestroyOnLoad(gameObject);

@@ -146,7 +146,7 @@ public class TrackBuilder : MonoBehaviour
         // Cycles through the previous part's waypoints. With 2 waypoints the index goes 1, 0, 1.
         anchorWaypointIndex = anchorWaypointIndex % LastPart.Waypoints.Length;
 
-        if(CurrentPart == null)
+        if(CurrentPart != null)
         {
             AdjustLastPart(false);
         }
@@ -158,7 +158,7 @@ public class TrackBuilder : MonoBehaviour
     /// </summary>
     public void AdjustLastPart(bool toNextPoint)
     {
-        if (LastPart == null && CurrentPart == null)
+        if (LastPart == null || CurrentPart == null)
         {
             return;
         }
@@ -175,7 +175,7 @@ public class TrackBuilder : MonoBehaviour
 
     /// <summary>
     /// Builds the Track at the builder's pose from clones of the parts. Only player tracks get a
-    /// finish line.
+    /// finish line. With fewer than two parts no track is built and null is returned.
     /// </summary>
     public GameObject GetFinalPrefab(string trackName)
     {
@@ -188,7 +188,11 @@ public class TrackBuilder : MonoBehaviour
 
         var newTrack = newGameObject.AddComponent<Track>();
 
-        newTrack.SetupTrack(RoadParts);
+        if (!newTrack.SetupTrack(RoadParts))
+        {
+            DestroyImmediate(newGameObject);
+            return null;
+        }
 
         if (playerTrack)
         {

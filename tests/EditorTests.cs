@@ -45,9 +45,11 @@ public class EditorTests
         builder.ResetTrack();
         Assert.Equal(0, builder.RoadPartContainer.childCount);
         builder.CreatePart(north);
+        builder.AdjustLastPart(true);
         builder.CreatePart(north);
         Assert.Equal(new Vector3(0, 0, 10).ToString(), builder.CurrentPart.transform.position.ToString());
         builder.AdjustAnchor();
+        Assert.Equal(Vector3.zero.ToString(), builder.CurrentPart.transform.position.ToString());
         builder.AdjustLastPart(true);
         Assert.Equal(new Vector3(0, 0, -10).ToString(), builder.CurrentPart.transform.position.ToString());
 

@@ -134,6 +134,9 @@ public class GameTests
     public void TrafficStartsAfterItsDelayOnceTheRunStarts()
     {
         Play.Start();
+        Play.Run("tap 540 960", "wait 5");
+        GameController.Instance.OnLevelFailed();
+        Assert.Equal(GameState.MainMenu, Play.State);
         Play.Run("wait 15");
         Assert.Empty(Object.FindObjectsOfType<EnemyCarController>());
         Play.Run("tap 540 960", "wait 11.5");
@@ -221,6 +224,13 @@ public class GameTests
         Assert.Equal(("LEVEL 2", (100 + 2 * gold).ToString(), "2"), (Play.Find<Text>("Level").text, Play.Find<Text>("Amount").text, Play.Find<Text>("CurrentLevel").text));
         Assert.Equal(2, Object.FindObjectsOfType<PickUpPoint>().Length);
         Assert.Contains("\"currentLevel\":2", PlayerPrefs.GetString("player_data"));
+
+        Text amount = Play.Find<Text>("Amount");
+        Object.Destroy(Object.FindObjectOfType<UICurrencyEntry>().gameObject);
+        Play.Run("wait 0.1");
+        GameManager.Instance.DataManager.GetCurrency().Data.AddCurrency(1, 5);
+        GameManager.Instance.DataManager.GetCurrency().RequestData();
+        Assert.Equal((100 + 2 * gold).ToString(), amount.text);
     }
 
     [Fact]
@@ -309,6 +319,13 @@ public class GameTests
         Play.Run("tap 980 1450", "tap 980 1300", "tap 980 1150");
         Assert.Equal(new[] { UIEventType.OnNoAdsButtonClicked, UIEventType.OnShopButtonClicked, UIEventType.OnRestorePurchaseButtonClicked }, received);
         Assert.False(Play.Shown("NotificationIcon"));
+
+        UIButtonNotification notification = Object.FindObjectOfType<UIButtonNotification>();
+        GameObject icon = (GameObject)notification.Get("notificationIconContainer");
+        Object.Destroy(notification.gameObject);
+        Play.Run("wait 0.1");
+        manager.GameEventManager.DispatchGameEvent(GameEventType.OnLevelPassed, new[] { "1", "100" });
+        Assert.False(icon.activeSelf);
     }
 
     [Fact]
@@ -378,6 +395,27 @@ public class GameTests
         Assert.True(AdmobManager.Instance.RewardedAdReadyToShow());
 
         Assert.Contains("[GoogleMobileAds] MediationTestSuite Show", Play.Output(() => AdmobMediationManager.Instance.ShowMediationTestSuite()));
+
+        AdmobManager.Instance.DestroyBannerAd();
+        AdmobManager.Instance.RequestAndShowBannerAd();
+        Assert.Contains("[ADMOB] HandleBannerAdLoaded", Play.Run("wait 0.1"));
+
+        // A scene where another script reads the manager in its Awake, before the manager wakes.
+        Object.DestroyImmediate(AdmobManager.Instance.gameObject);
+        GameObject scene = new GameObject("Scene");
+        scene.SetActive(false);
+        GameObject ads = new GameObject("AdmobManager");
+        ads.transform.SetParent(scene.transform, false);
+        ads.AddComponent<AdmobManager>();
+        scene.AddComponent<ReadsTheAdsOnAwake>();
+        scene.SetActive(true);
+        Play.Run("wait 0.1");
+        Assert.True(ads != null && AdmobManager.Instance.gameObject == ads);
+    }
+
+    private class ReadsTheAdsOnAwake : MonoBehaviour
+    {
+        void Awake() => _ = AdmobManager.Instance;
     }
 
     [Fact]

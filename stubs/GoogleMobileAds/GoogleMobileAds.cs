@@ -1,9 +1,10 @@
 // Stand-in for the Google Mobile Ads SDK (an ad service, not rebuilt): every load succeeds, and every event
 // is raised on a later frame, never inside the call. Show plays the ad through, one step a frame: opening,
-// then (rewarded) started and rewarded, then closed; afterwards the ad is no longer loaded. Each step
-// prints a line. The environment variable MOBILE_ADS, read at each load and show, changes this:
-// "no-fill" makes every load fail ("No fill") a second later, as a request's round trip, and "click" has
-// the user click every shown ad (the SDK's OnAdLeavingApplication after opening, before closing).
+// then (rewarded) started and rewarded, then closed; afterwards the ad is no longer loaded. A destroyed ad
+// loads no more. Each step prints a line. The environment variable MOBILE_ADS, read at each load and show,
+// changes this: "no-fill" makes every load fail ("No fill") a second later, as a request's round trip, and
+// "click" has the user click every shown ad (the SDK's OnAdLeavingApplication after opening, before
+// closing).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -78,6 +79,7 @@ namespace GoogleMobileAds.Api
     {
         private readonly string name;
         private bool loaded;
+        private bool destroyed;
 
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
@@ -94,6 +96,7 @@ namespace GoogleMobileAds.Api
         protected void Load(string unitId)
         {
             Debug.Log("[GoogleMobileAds] " + name + " LoadAd " + unitId);
+            if (destroyed) return;
             if (Setting == "no-fill")
             {
                 AdEventQueue.Later(name + " failed to load: No fill", () => OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" }), 1);
@@ -129,6 +132,7 @@ namespace GoogleMobileAds.Api
         public void Destroy()
         {
             loaded = false;
+            destroyed = true;
             Debug.Log("[GoogleMobileAds] " + name + " Destroy");
         }
     }

@@ -1,7 +1,7 @@
 // Stand-in for Unity's player loop, the part the host drives: RunFrame runs one frame (Starts, Updates,
 // Invoke timers and coroutines, trigger contacts, Rigidbody motion, end-of-frame coroutines, deferred
 // destroys) and Broadcast sends a message such as OnApplicationPause. It also keeps the scene: waking,
-// finding, instantiating (Unity's serialized copy) and destroying objects.
+// finding, instantiating (Unity's serialized copy) and destroying objects (OnDestroy).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -21,10 +21,10 @@ namespace UnityEngine
         private static long wakeCount;
         private static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
 
-        /// <summary>Empties the scene and the clock, as a new start does.</summary>
+        /// <summary>Empties the scene and the clock, as a new start does: no script hears of it.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in objects.ToArray()) DestroyNow(go);
+            foreach (GameObject go in objects.ToArray()) DestroyNow(go, false);
             objects.Clear();
             coroutines.Clear();
             invokes.Clear();
@@ -370,18 +370,21 @@ namespace UnityEngine
             if (!(obj is null)) destroys.Add((obj, Time.time + seconds));
         }
 
-        internal static void DestroyNow(Object obj)
+        /// <summary>Scripts that woke get OnDestroy, children first.</summary>
+        internal static void DestroyNow(Object obj, bool message = true)
         {
             if (obj == null) return;
             if (obj is GameObject go)
             {
-                foreach (Transform child in go.transform) DestroyNow(child.gameObject);
+                foreach (Transform child in go.transform) DestroyNow(child.gameObject, message);
+                foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().Where(b => message && b.wakeOrder > 0).ToArray()) Send(b, "OnDestroy");
                 go.transform.Link(null);
                 objects.Remove(go);
                 foreach (Component c in go.components) c.destroyed = true;
             }
             else if (obj is Component component)
             {
+                if (message && component is MonoBehaviour b && b.wakeOrder > 0) Send(b, "OnDestroy");
                 component.gameObject.components.Remove(component);
             }
             obj.destroyed = true;

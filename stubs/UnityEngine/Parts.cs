@@ -13,6 +13,7 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
+        public void Play() => Debug.Log("[Audio] Play " + name);
         public void Stop() { }
         public void PlayOneShot(AudioClip clip) => Debug.Log("[Audio] " + clip?.name);
     }

@@ -34,7 +34,6 @@ namespace Ixmerel.Modules.UI
         {
             if (showOnGameEvent != GameEventType.None)
             {
-                // No unsubscribe exists, so subscriptions outlive this object if it is destroyed.
                 GameManager.Instance.GameEventManager.SubscribeGameEvent(showOnGameEvent, ShowNotification);
             }
             if (hideOnGameEvent != GameEventType.None)
@@ -52,6 +51,26 @@ namespace Ixmerel.Modules.UI
 
             // Hidden after subscribing, so the icon starts off until a show event arrives.
             notificationIconContainer.SetActive(false);
+        }
+
+        void OnDestroy()
+        {
+            if (showOnGameEvent != GameEventType.None)
+            {
+                GameManager.Instance.GameEventManager.UnsubscribeGameEvent(showOnGameEvent, ShowNotification);
+            }
+            if (hideOnGameEvent != GameEventType.None)
+            {
+                GameManager.Instance.GameEventManager.UnsubscribeGameEvent(hideOnGameEvent, HideNotification);
+            }
+            if (showOnUIEvent != UIEventType.None)
+            {
+                GameManager.Instance.UIManager.UnsubscribeUIEvent(showOnUIEvent, ShowNotification);
+            }
+            if (hideOnUIEvent != UIEventType.None)
+            {
+                GameManager.Instance.UIManager.UnsubscribeUIEvent(hideOnUIEvent, HideNotification);
+            }
         }
 
         /// <summary>

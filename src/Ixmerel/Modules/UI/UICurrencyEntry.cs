@@ -32,6 +32,11 @@ namespace Ixmerel.Modules.UI
             GameManager.Instance.DataManager.GetCurrency().RequestData();
         }
 
+        void OnDestroy()
+        {
+            GameManager.Instance.DataManager.GetCurrency().UnsubscribeDataLoadedListener(OnDataLoaded);
+        }
+
         /// <summary>
         /// Assumes the currency with currencyID exists in the data; the entry is used without a
         /// check.

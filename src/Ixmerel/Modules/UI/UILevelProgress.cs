@@ -35,6 +35,14 @@ namespace Ixmerel.Modules.UI
 
         }
 
+        void OnDestroy()
+        {
+            GameManager.Instance.DataManager.GetPlayerData().UnsubscribeDataLoadedListener(OnPlayerDataLoaded);
+            GameManager.Instance.GameEventManager.UnsubscribeGameEvent(GameEventType.OnLevelProgress, OnLevelProgress);
+            GameManager.Instance.GameEventManager.UnsubscribeGameEvent(GameEventType.OnLevelPassed, OnLevelPassed);
+            GameManager.Instance.GameStateManager.UnsubscribeStateChange(OnGameStateChanged);
+        }
+
         private void OnGameStateChanged(GameState newState)
         {
         }

@@ -78,7 +78,7 @@ namespace Ixmerel.Modules.UI
                 Transform transform = canvas.transform;
 
                 // A page's own prefab wins; without one the shared popup prefab is used.
-                GameObject popupPrefab = element.CustomPrefab ?? settings.GetPopupPrefab();
+                GameObject popupPrefab = element.CustomPrefab != null ? element.CustomPrefab : settings.GetPopupPrefab();
                 GameObject element2 = UnityEngine.Object.Instantiate(popupPrefab, transform, false);
                 popup = element2.GetComponent<UIPopup>();
                 popup.Show(popupNameCache[popupName]);

@@ -17,6 +17,11 @@ namespace Ixmerel.Modules.UI
             gameObject.SetActive(false); // Disable sub buttons of settings button on start.
         }
 
+        void OnDestroy()
+        {
+            GameManager.Instance.UIManager.UnsubscribeUIEvent(UIEventType.OnSettingsButtonClicked, ToggleSettingsVisibility);
+        }
+
         public void ToggleSettingsVisibility(string[] eventData)
         {
             gameObject.SetActive(!gameObject.activeSelf);
