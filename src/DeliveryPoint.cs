@@ -42,8 +42,8 @@ public class DeliveryPoint : MonoBehaviour
             }
             pinAnimator.SetTrigger("Reached");
             carArrived = true;
-            GameObject spritePrefab = GameObject.Instantiate(GameController.Instance.AnimatedFoodPrefab, exitFromCarPoint.transform.position, Quaternion.Euler(90, 0, 0));
-            FoodAnimation foodAnim = spritePrefab.GetComponent<FoodAnimation>();
+            GameObject animatedFoodGO = GameObject.Instantiate(GameController.Instance.AnimatedFoodPrefab, exitFromCarPoint.transform.position, Quaternion.Euler(90, 0, 0));
+            FoodAnimation foodAnim = animatedFoodGO.GetComponent<FoodAnimation>();
             // Subscribing before Play ensures completion is seen even for very short animations.
             foodAnim.SubscribeAnimationFinished(OnDeliveryCompleted);
             foodAnim.Initialize(GameController.Instance.GetFoodSprite(), exitFromCarPoint.position, walkToTargetPoint.position, 3f, 1f);

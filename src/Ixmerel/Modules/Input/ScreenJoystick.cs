@@ -40,9 +40,9 @@ namespace Ixmerel.Modules.Input
             // centre moves 75 units, reaching the background edge.
             joystickKnobDisplacementFactor = new Vector2(joystickBackgroundImage.rectTransform.sizeDelta.x/joystickKnobImage.rectTransform.sizeDelta.x, joystickBackgroundImage.rectTransform.sizeDelta.y/joystickKnobImage.rectTransform.sizeDelta.y) - Vector2.one;
             joystickKnobDisplacementFactor /= 2;
-            Vector3[] v = new Vector3[4];
-            joystickBackgroundImage.rectTransform.GetWorldCorners(v);
-            Vector2 bottomRight = v[3];
+            Vector3[] corners = new Vector3[4];
+            joystickBackgroundImage.rectTransform.GetWorldCorners(corners);
+            Vector2 bottomRight = corners[3];
             // Pivot moves to bottom-right and the position is reset to that corner, so the rect
             // stays where it was and local coordinates below run from -1..0 on x and 0..1 on y
             // once divided by size.

@@ -24,16 +24,16 @@ namespace Ixmerel.Modules.UI
         /// Returns the same instance, so "cache[key] += callback" writes the mutated object back
         /// under its key.
         /// </summary>
-        public static UIEvent operator +(UIEvent kElement, OnEventSent kDelegate)
+        public static UIEvent operator +(UIEvent uiEvent, OnEventSent callback)
         {
-            kElement.uiEventListeners += kDelegate;
-            return kElement;
+            uiEvent.uiEventListeners += callback;
+            return uiEvent;
         }
 
-        public static UIEvent operator -(UIEvent kElement, OnEventSent kDelegate)
+        public static UIEvent operator -(UIEvent uiEvent, OnEventSent callback)
         {
-            kElement.uiEventListeners -= kDelegate;
-            return kElement;
+            uiEvent.uiEventListeners -= callback;
+            return uiEvent;
         }
     }
 }

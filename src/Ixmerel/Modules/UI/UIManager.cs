@@ -79,8 +79,8 @@ namespace Ixmerel.Modules.UI
 
                 // A page's own prefab wins; without one the shared popup prefab is used.
                 GameObject popupPrefab = element.CustomPrefab != null ? element.CustomPrefab : settings.GetPopupPrefab();
-                GameObject element2 = UnityEngine.Object.Instantiate(popupPrefab, transform, false);
-                popup = element2.GetComponent<UIPopup>();
+                GameObject popupGO = UnityEngine.Object.Instantiate(popupPrefab, transform, false);
+                popup = popupGO.GetComponent<UIPopup>();
                 popup.Show(popupNameCache[popupName]);
             }
         }
@@ -156,11 +156,11 @@ namespace Ixmerel.Modules.UI
             // Clears whatever is on the canvas so repeated initialization does not stack screens.
             mainCanvasTransform.DestroyAllChildren();
 
-            GameObject retryScreenPrefab = UnityEngine.Object.Instantiate(settings.GetRetryScreenPrefab(), mainCanvasTransform, false);
-            retryScreen = retryScreenPrefab.GetComponent<UIRetryScreen>();
+            GameObject retryScreenGO = UnityEngine.Object.Instantiate(settings.GetRetryScreenPrefab(), mainCanvasTransform, false);
+            retryScreen = retryScreenGO.GetComponent<UIRetryScreen>();
 
-            GameObject resultScreenPrefab = UnityEngine.Object.Instantiate(settings.GetResultScreenPrefab(), mainCanvasTransform, false);
-            resultScreen = resultScreenPrefab.GetComponent<UIResultScreen>();
+            GameObject resultScreenGO = UnityEngine.Object.Instantiate(settings.GetResultScreenPrefab(), mainCanvasTransform, false);
+            resultScreen = resultScreenGO.GetComponent<UIResultScreen>();
 
             // Panels are created after the retry and result screens, so they sit above them as
             // later siblings.
@@ -168,11 +168,11 @@ namespace Ixmerel.Modules.UI
 
             // The reward entry lives inside the result screen, so the result screen must exist
             // first.
-            GameObject rewardEntryPrefab = UnityEngine.Object.Instantiate(settings.GetRewardEntryPrefab(), resultScreen.RewardContainer, false);
-            rewardEntry = rewardEntryPrefab.GetComponent<UIRewardEntry>();
+            GameObject rewardEntryGO = UnityEngine.Object.Instantiate(settings.GetRewardEntryPrefab(), resultScreen.RewardContainer, false);
+            rewardEntry = rewardEntryGO.GetComponent<UIRewardEntry>();
 
-            GameObject popupPrefab = UnityEngine.Object.Instantiate(settings.GetPopupPrefab(), mainCanvasTransform, false);
-            popup = popupPrefab.GetComponent<UIPopup>();
+            GameObject popupGO = UnityEngine.Object.Instantiate(settings.GetPopupPrefab(), mainCanvasTransform, false);
+            popup = popupGO.GetComponent<UIPopup>();
         }
 
         public IUISettings GetSettings()

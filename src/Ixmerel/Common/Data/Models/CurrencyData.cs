@@ -40,8 +40,8 @@ namespace Ixmerel.Common.Data.Models
             currencies.Add(new CurrencyEntry(2, 10));
             currencies.Add(new CurrencyEntry(3, 1));
 
-            CurrencyData newInv = new CurrencyData(currencies);
-            string dataJson = JsonUtility.ToJson(newInv);
+            CurrencyData newCurrencyData = new CurrencyData(currencies);
+            string dataJson = JsonUtility.ToJson(newCurrencyData);
             PlayerPrefs.SetString(storageKey, dataJson);
         }
 

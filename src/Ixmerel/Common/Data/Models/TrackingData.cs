@@ -124,8 +124,8 @@ namespace Ixmerel.Common.Data.Models
 
         public static void StoreDefaultData()
         {
-            TrackingData playerData = new TrackingData(DateTime.Now.ToTimestamp());
-            string dataJson = JsonUtility.ToJson(playerData);
+            TrackingData trackingData = new TrackingData(DateTime.Now.ToTimestamp());
+            string dataJson = JsonUtility.ToJson(trackingData);
             PlayerPrefs.SetString(storageKey, dataJson);
         }
     }
