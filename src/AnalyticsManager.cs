@@ -67,8 +67,8 @@ public class AnalyticsManager : GenericSingletonClass<AnalyticsManager>
 
         FirebaseAnalytics.LogEvent(
             FirebaseAnalytics.EventLevelStart,
-            new Parameter(FirebaseAnalytics.ParameterLevel, (long)level),
-            new Parameter(FirebaseAnalytics.ParameterScore, (long)progression)
+            new Parameter(FirebaseAnalytics.ParameterLevel, level),
+            new Parameter(FirebaseAnalytics.ParameterScore, progression)
         );
     }
 
@@ -87,8 +87,8 @@ public class AnalyticsManager : GenericSingletonClass<AnalyticsManager>
 
         FirebaseAnalytics.LogEvent(
             FirebaseAnalytics.EventLevelUp,
-            new Parameter(FirebaseAnalytics.ParameterLevel, (long)level),
-            new Parameter(FirebaseAnalytics.ParameterScore, (long)progression)
+            new Parameter(FirebaseAnalytics.ParameterLevel, level),
+            new Parameter(FirebaseAnalytics.ParameterScore, progression)
         );
     }
 
@@ -107,8 +107,8 @@ public class AnalyticsManager : GenericSingletonClass<AnalyticsManager>
 
         FirebaseAnalytics.LogEvent(
             FirebaseAnalytics.EventLevelEnd,
-            new Parameter(FirebaseAnalytics.ParameterLevel, (long)level),
-            new Parameter("Progression", (long)progression)
+            new Parameter(FirebaseAnalytics.ParameterLevel, level),
+            new Parameter("Progression", progression)
         );
     }
 
@@ -131,7 +131,7 @@ public class AnalyticsManager : GenericSingletonClass<AnalyticsManager>
         FirebaseAnalytics.LogEvent(
             FirebaseAnalytics.EventEarnVirtualCurrency,
             new Parameter(FirebaseAnalytics.ParameterVirtualCurrencyName, "Cash"),
-            new Parameter(FirebaseAnalytics.ParameterQuantity, (long)amount),
+            new Parameter(FirebaseAnalytics.ParameterQuantity, amount),
             new Parameter(FirebaseAnalytics.ParameterSource, "Progression")
         );
     }
@@ -155,7 +155,7 @@ public class AnalyticsManager : GenericSingletonClass<AnalyticsManager>
         FirebaseAnalytics.LogEvent(
             FirebaseAnalytics.EventEarnVirtualCurrency,
             new Parameter(FirebaseAnalytics.ParameterVirtualCurrencyName, "Cash"),
-            new Parameter(FirebaseAnalytics.ParameterQuantity, (long)amount),
+            new Parameter(FirebaseAnalytics.ParameterQuantity, amount),
             new Parameter(FirebaseAnalytics.ParameterSource, "Advertising")
         );
     }    

@@ -307,19 +307,19 @@ public class GameController : MonoBehaviour
 
         foreach (LevelConfig.TrackExtrasEntry entry in currentLevel.pickupPoints)
         {
-            GameObject trackExtraGO = Instantiate(entry.trackExtraPrefab,
+            Instantiate(entry.trackExtraPrefab,
             entry.position, Quaternion.Euler(entry.rotation), levelContainer);
         }
 
         foreach (LevelConfig.TrackExtrasEntry entry in currentLevel.deliveryPoints)
         {
-            GameObject trackExtraGO = Instantiate(entry.trackExtraPrefab,
+            Instantiate(entry.trackExtraPrefab,
             entry.position, Quaternion.Euler(entry.rotation), levelContainer);
         }
 
         foreach (LevelConfig.TrackExtrasEntry entry in currentLevel.extras)
         {
-            GameObject trackExtraGO = Instantiate(entry.trackExtraPrefab,
+            Instantiate(entry.trackExtraPrefab,
             entry.position, Quaternion.Euler(entry.rotation), levelContainer);
         }
     }

@@ -86,7 +86,7 @@ namespace Ixmerel.Modules.UI
             }
             else
             {
-                durationFGImage.fillAmount = (float)timeLeft / (float)duration;
+                durationFGImage.fillAmount = (float)timeLeft / duration;
                 durationText.text = timeLeft.ToString();
                 yield return new WaitForSeconds(1);
                 yield return RetryCountdown(timeLeft - 1);
