@@ -27,14 +27,13 @@ namespace Ixmerel.Modules.AdManagement
 
         void InitializeProvider()
         {
-            // Keys match the providerKey constants of the providers; a null or unrecognised key
-            // falls back to Unity Ads.
+            // A null or unrecognised key falls back to Unity Ads.
             switch (settings.GetProviderFactoryKey())
             {
-                case "unity-ads":
+                case UnityAdsManager.providerKey:
                     this.adProvider = new UnityAdsManager();
                     break;
-                case "google-ads":
+                case GoogleAdsProvider.providerKey:
                     this.adProvider = new GoogleAdsProvider();
                     break;
                 default:

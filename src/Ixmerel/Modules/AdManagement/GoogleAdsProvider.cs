@@ -7,8 +7,7 @@ namespace Ixmerel.Modules.AdManagement
     public class GoogleAdsProvider : IAdProvider
     {
         /// <summary>
-        /// This must equal the "google-ads" case in AdManager.InitializeProvider for this provider
-        /// to be chosen.
+        /// AdManager.InitializeProvider chooses this provider for this key.
         /// </summary>
         public const string providerKey = "google-ads";
 

@@ -10,8 +10,7 @@ namespace Ixmerel.Modules.AdManagement
     public class UnityAdsManager : IAdProvider
     {
         /// <summary>
-        /// This must equal the "unity-ads" case in AdManager.InitializeProvider; this provider is
-        /// also the fallback there.
+        /// AdManager.InitializeProvider chooses this provider for this key, and as the fallback.
         /// </summary>
         public const string providerKey = "unity-ads";
 
